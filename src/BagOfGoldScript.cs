@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class BagOfGoldScript : MonoBehaviour {
+
+	private PanelGoldScript goldScript;
+
+	void Awake()
+	{
+		
+	}
+
+	void OnEnable()
+	{
+	}
+
+	void OnDisable()
+	{
+	}
+}
