@@ -565,6 +565,8 @@ public class KittenControllerScript : MonoBehaviour
                 kitten_animator.SetBool("master_on", true);
                 master_on = true;
                 training_stop = false;
+                HandleTouchScript.OnTouch -= training;
+                HandleTouchScript.OnTouch += training;
             }
         }
 
