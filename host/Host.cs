@@ -25,6 +25,7 @@ public class Host
         Engine.SceneBuilder = Scenes.Build;
         Engine.SceneNames = Scenes.Names.ToList();
         PlayerPrefs.Open(prefsFile);
+        UnityEngine.Random.InitState(1);
     }
 
     /// <summary>Restores every static field of the game to its value before the first start.</summary>
@@ -94,7 +95,7 @@ public class Host
             switch (w[0])
             {
                 case "click": Click(Need(w[1]), w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); break;
-                case "tap": Press(ScreenPoint(Need(w[1])), 0f); break;
+                case "tap": Press(ScreenPoint(Need(string.Join(" ", w.Skip(1)))), 0f); break;
                 case "hold": Press(ScreenPoint(Need(w[1])), Number(w[2])); break;
                 case "drag": Drag(ScreenPoint(Need(w[1])), ScreenPoint(Need(w[2]))); break;
                 case "swipe": Swipe(w[1]); break;
@@ -102,7 +103,7 @@ public class Host
                 case "key": Key(w[1], w.Length > 2 ? Number(w[2]) : 0f); break;
                 case "type": Need(w[1]).GetComponent<UILabel>().text = string.Join(" ", w.Skip(2)); break;
                 case "wait": Wait(Number(w[1])); break;
-                case "show": Show(Need(w[1])); break;
+                case "show": Show(Need(string.Join(" ", w.Skip(1)))); break;
                 case "load": Application.LoadLevel(w[1]); Engine.Frame(); break;
                 case "quit": Quit(); return false;
                 default: output.WriteLine("unknown command " + w[0]); break;

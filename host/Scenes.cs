@@ -228,7 +228,8 @@ public static class Scenes
         GameObject newDay = Panel("Panel_new_day", uiRoot);
         newDay.Add<PanelNewDayScript>();
         GameObject map = Go("Panel_map", uiRoot);
-        map.Add<TweenAlpha>(t => t.enabled = false);
+        map.Add<UISprite>(w => w.alpha = 0f);
+        map.Add<TweenAlpha>(t => { t.enabled = false; t.from = 0f; t.to = 1f; });
         map.Add<PanelMapDayScript>();
         GameObject day = Go("Panel_day", uiRoot);
         day.Add<PanelDayScript>(p =>

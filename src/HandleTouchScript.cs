@@ -23,7 +23,7 @@ public class HandleTouchScript : MonoBehaviour
     public int power_item = 1;
 
     /// <summary>
-    /// Shorter moves than this, in pixels, are taps.
+    /// Shorter moves than this, in pixels, are taps, unless held for pet_time seconds: petting.
     /// </summary>
     public float min_swipe = 60f;
     public float pet_time = 1f;
@@ -52,9 +52,13 @@ public class HandleTouchScript : MonoBehaviour
         if (Input.GetButtonUp("Fire1") && !CameraInterfaceScript.raycast_touch_interface())
         {
             Vector3 move = Input.mousePosition - start_touch;
-            if (move.magnitude < min_swipe)
+            if (move.magnitude < min_swipe && Time.time - pet_start < pet_time)
             {
                 curr_touch = all_touch.tap;
+            }
+            else if (move.magnitude < min_swipe)
+            {
+                return;
             }
             else if (Mathf.Abs(move.x) > Mathf.Abs(move.y))
             {
