@@ -51,7 +51,7 @@ public class Host
     public void Start(string scene = "level")
     {
         Application.LoadLevel(scene);
-        Engine.Frame();
+        Frames(2);
     }
 
     public void Frames(int count)

@@ -124,7 +124,7 @@ public static class Scenes
                 more = true;
                 foreach (FieldInfo f in b.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
                 {
-                    if (f.IsInitOnly || f.GetValue(b) != null && !(f.GetValue(b) is UnityEngine.Object o && !o)) continue;
+                    if (f.IsInitOnly || f.Name.StartsWith("prefab") || f.GetValue(b) != null && !(f.GetValue(b) is UnityEngine.Object o && !o)) continue;
                     object value;
                     if (f.FieldType.IsArray)
                     {
@@ -279,7 +279,11 @@ public static class Scenes
         bot.Add<TweenPosition>(t => t.enabled = false);
         bot.Add<FadingScript>();
         GameObject progress = Go("all_button_progress", bot);
-        progress.Add<PanelInfoScript>(p => p.tweenScale = Panel("Panel_info", uiRoot).GetComponent<TweenScale>());
+        progress.Add<PanelInfoScript>(p =>
+        {
+            p.tweenScale = Panel("Panel_info", uiRoot).GetComponent<TweenScale>();
+            p.color_state = new[] { Color.green, Color.yellow, new Color(1f, 0.5f, 0f), Color.red };
+        });
         Go("laser", null, new Vector3(4f, -0.95f, 0f), false).Add<LaserScript>();
         Go("bowl", null, new Vector3(12.61f, 3f, -11.58f)).Box(new Vector3(1.2f, 0.6f, 1.2f), 0, true).Add<BowlScript>(b => b.enabled = false);
         bot.Add<PanelBotScript>(p =>
