@@ -181,7 +181,7 @@ public static class Scenes
     static void Level()
     {
         GameSettingsScript settings = Settings();
-        Camera camera = MainCamera(new Vector3(4f, 3f, -8f), new Vector3(15f, 0f, 0f));
+        Camera camera = MainCamera(new Vector3(4f, 3.5f, -16f), new Vector3(15f, 0f, 0f));
         camera.gameObject.Add<CameraFollowScript>(c => c.follow = false);
         camera.gameObject.Add<HandleTouchScript>();
         camera.gameObject.Add<PinchZoomScript>();
@@ -285,7 +285,10 @@ public static class Scenes
             p.color_state = new[] { Color.green, Color.yellow, new Color(1f, 0.5f, 0f), Color.red };
         });
         Go("laser", null, new Vector3(4f, -0.95f, 0f), false).Add<LaserScript>();
-        Go("bowl", null, new Vector3(12.61f, 3f, -11.58f)).Box(new Vector3(1.2f, 0.6f, 1.2f), 0, true).Add<BowlScript>(b => b.enabled = false);
+        Go("table", null, new Vector3(12.6f, 2.5f, -11.6f)).Box(new Vector3(6f, 0.4f, 3f), 8);
+        GameObject bowl = Go("bowl", null, new Vector3(12.61f, 3f, -11.58f)).Box(new Vector3(1.2f, 0.6f, 1.2f), 0, true);
+        bowl.GetComponent<BoxCollider>().center = new Vector3(0f, -0.2f, 0f);
+        bowl.Add<BowlScript>(b => b.enabled = false);
         bot.Add<PanelBotScript>(p =>
         {
             p.all_progress = progress;
@@ -294,7 +297,7 @@ public static class Scenes
             p.tweenPanelClose = quit.GetComponent<TweenScale>();
         });
 
-        GameObject kibble = Prefab(Go("kibble", null, new Vector3(12.6f, 2.6f, -14f)).Box(new Vector3(0.2f, 0.2f, 0.2f), 14));
+        GameObject kibble = Prefab(Go("kibble", null, new Vector3(12.6f, 2.9f, -14.5f)).Box(new Vector3(0.2f, 0.2f, 0.2f), 14));
         kibble.Add<Rigidbody>(r => r.isKinematic = true);
         kibble.Add<CroquetteScript>();
         Go("MiniGames").Add<FoodGameScript>(f =>
@@ -311,11 +314,11 @@ public static class Scenes
         target.Add<QuilleScript>();
         Go("Laser_game", null, new Vector3(0f, -0.6f, 0f)).Add<LaserGameScript>(l => { l.prefab_quille = target; l.panel_top = top; });
         GameObject ball = Prefab(Go("wool_ball", null, new Vector3(2.8f, -0.71f, -1.03f)).Box(new Vector3(0.3f, 0.3f, 0.3f), 12));
-        ball.Add<Rigidbody>(r => r.isKinematic = true);
+        ball.Add<Rigidbody>(r => { r.isKinematic = true; r.mass = 20f; });
         ball.Add<TweenPosition>(t => { t.enabled = false; t.from = t.to = new Vector3(2.8f, -0.71f, -1.03f); });
         ball.Add<BallScript>();
         GameObject wool = Go("Wool_game");
-        GameObject ground = Go("wool_ground", wool, new Vector3(4f, -1.2f, 6f), false).Box(new Vector3(20f, 0.4f, 14f)).Tagged("ground");
+        GameObject ground = Go("wool_ground", wool, new Vector3(4f, -1.2f, 6f), false).Box(new Vector3(60f, 0.4f, 60f)).Tagged("ground");
         GameObject[] levels = Enumerable.Range(0, 3).Select(i => WoolLevel(wool, i)).ToArray();
         wool.Add<WoolGameScript>(w => { w.prefab_wool = ball; w.ground = ground; w.all_level = levels; w.panel_top = top; });
 
@@ -341,13 +344,13 @@ public static class Scenes
 
     static GameObject WoolLevel(GameObject wool, int index)
     {
-        GameObject level = Go("wool_level_" + index, wool, new Vector3(3f + index, -0.5f, 5f), false);
-        Go("shelf", level, level.transform.position + new Vector3(0f, -0.35f, 0f)).Box(new Vector3(0.8f, 0.1f, 0.4f));
+        GameObject level = Go("wool_level_" + index, wool, new Vector3(2.8f, -0.75f, 4f), false);
+        Go("shelf", level, new Vector3(2.8f, -0.95f, 4f)).Box(new Vector3(1.6f, 0.1f, 0.4f));
         for (int i = 0; i < 2 + index; i++)
         {
-            GameObject tin = Go("tin_" + i, level, level.transform.position + new Vector3(0f, 0.3f * i, 0f)).Box(new Vector3(0.2f, 0.3f, 0.2f));
+            GameObject tin = Go("tin_" + i, level, level.transform.position + new Vector3(0.3f * i - 0.3f, 0f, 0f)).Box(new Vector3(0.2f, 0.3f, 0.2f));
             tin.Add<Renderer>();
-            tin.Add<Rigidbody>(r => r.isKinematic = true);
+            tin.Add<Rigidbody>(r => { r.isKinematic = true; r.mass = 20f; });
             tin.Add<AudioSource>();
             tin.Add<TinCanScript>();
         }

@@ -14,11 +14,10 @@ public class LevelWoolScript : MonoBehaviour
     void Awake()
     {
         woolGame = GameObject.Find("Wool_game").GetComponent<WoolGameScript>();
-        all_tin = new TinCanScript[transform.childCount];
+        all_tin = GetComponentsInChildren<TinCanScript>(true);
         start_pos = new Vector3[all_tin.Length];
         for (int i = 0; i < all_tin.Length; i++)
         {
-            all_tin[i] = transform.GetChild(i).GetComponent<TinCanScript>();
             start_pos[i] = all_tin[i].transform.localPosition;
         }
     }

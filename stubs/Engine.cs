@@ -149,6 +149,7 @@ namespace UnityEngine
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string method, object value = null) { gameObject.SendMessage(method, value); }
         public void BroadcastMessage(string method, object value = null) { gameObject.BroadcastMessage(method, value); }
     }

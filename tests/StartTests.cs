@@ -9,7 +9,10 @@ public class StartTests
         using (Play play = new Play().Start())
         {
             Assert.True(GameObject.Find("kitten_tuto_001") && GameObject.Find("kitten_tuto_003"));
-            play.Do("tap kitten_tuto_002", "click _Tutorial valid_kitten", "wait 1.5");
+            Vector3 stood = GameObject.Find("kitten_tuto_002").transform.position;
+            play.Do("tap kitten_tuto_002", "click _Tutorial valid_kitten");
+            Assert.True((GameSettingsScript.first_kitten.transform.position - stood).magnitude < 0.3f);
+            play.Do("wait 1.5");
 
             Assert.NotNull(GameSettingsScript.first_kitten);
             Assert.Equal(1, play.Settings.kitten_count);
