@@ -16,7 +16,7 @@ public class CroquetteScript : MonoBehaviour
     }
 
     public kind typeOfCroquette;
-    public float flight_time = 1f;
+    public float flight_time = 0.4f;
 
     private FoodGameScript foodGame;
     private Rigidbody my_rigidbody;
