@@ -186,7 +186,7 @@ public static class Scenes
         camera.gameObject.Add<HandleTouchScript>();
         camera.gameObject.Add<PinchZoomScript>();
         Go("floor", null, new Vector3(4f, -1.5f, 3f)).Box(new Vector3(40f, 1f, 30f), 8).Tagged("ground");
-        Go("throw_plane", null, new Vector3(2.8f, -0.7f, 2f)).Box(new Vector3(40f, 0.01f, 30f), 13);
+        Go("throw_plane", null, new Vector3(2.8f, -0.7f, 2f)).Box(new Vector3(40f, 0.01f, 30f), 13, true);
         Go("dust_litter", null, new Vector3(11.3f, -0.9f, 7.7f)).Add<ParticleSystem>();
         Go("_Sound").Add<CheckSoundScript>();
         Go("Ads_manager_google").Add<AdsManagerScript>(a => a.AdUnitID_Interstitial_Android = "interstitial-home");
@@ -312,7 +312,7 @@ public static class Scenes
         GameObject target = Prefab(Go("quille").Box(new Vector3(0.3f, 0.6f, 0.3f)).Tagged("quille"));
         target.Add<Rigidbody>();
         target.Add<QuilleScript>();
-        Go("Laser_game", null, new Vector3(0f, -0.6f, 0f)).Add<LaserGameScript>(l => { l.prefab_quille = target; l.panel_top = top; });
+        Go("Laser_game", null, new Vector3(0f, -0.15f, 0f)).Add<LaserGameScript>(l => { l.prefab_quille = target; l.panel_top = top; });
         GameObject ball = Prefab(Go("wool_ball", null, new Vector3(2.8f, -0.71f, -1.03f)).Box(new Vector3(0.3f, 0.3f, 0.3f), 12));
         ball.Add<Rigidbody>(r => { r.isKinematic = true; r.mass = 20f; });
         ball.Add<TweenPosition>(t => { t.enabled = false; t.from = t.to = new Vector3(2.8f, -0.71f, -1.03f); });

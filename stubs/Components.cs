@@ -141,7 +141,7 @@ namespace UnityEngine
             if (isGrounded) p.y = floor.Value;
             transform.position = p;
             foreach (Collider other in Physics.Overlapping(this).Where(o => !o.isTrigger).ToList())
-                Engine.Send(this, "OnControllerColliderHit", new ControllerColliderHit { collider = other, moveDirection = motion.normalized });
+                gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { collider = other, moveDirection = motion.normalized });
         }
     }
 

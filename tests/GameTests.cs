@@ -96,4 +96,28 @@ public class GameTests
             Assert.Contains(GameSettingsScript.first_kitten.curr_state, new[] { Pose.master_call, Pose.master_on });
         }
     }
+
+    static void KnockWave(Play play)
+    {
+        for (int i = 0; i < 3; i++) play.Do("hold table 1.5", "hold quille 2", "wait 0.6");
+    }
+
+    [Fact]
+    public void The_kitten_knocks_the_laser_targets_for_gold_and_the_back_button_ends_the_round()
+    {
+        using (Play play = new Play())
+        {
+            PlayerPrefs.SetInt("nbr_laser", 3);
+            play.Adopt().Do("click Panel_bot launch_laser_game", "wait 1");
+            Assert.Equal(2, play.Settings.nbr_laser);
+            Assert.Equal(KittenControllerScript.state.play_laser, GameSettingsScript.first_kitten.curr_state);
+            KnockWave(play);
+            Assert.Equal("3", Text("LaserGameScript.label_gold"));
+            Assert.Equal(0.12f, GameObject.Find("LaserGameScript.all_slider2").GetComponent<UISlider>().value, 3);
+
+            play.Do("click Laser_game button_back", "wait 1");
+            Assert.Null(GameObject.Find("laser"));
+            Assert.NotEqual(KittenControllerScript.state.play_laser, GameSettingsScript.first_kitten.curr_state);
+        }
+    }
 }
