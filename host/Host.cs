@@ -126,7 +126,8 @@ public class Host
         int called = 0;
         foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
         {
-            MethodInfo m = b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            MethodInfo m = b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (value == null ? 0 : 1));
             if (m == null) continue;
             called++;
             try { m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { value }); }

@@ -71,9 +71,9 @@ public class KittenStatsScript : MonoBehaviour
             take_new_reference();
             return;
         }
+        bool sleeping = PlayerPrefs.GetInt("sleep" + reference, 0) == 1;
         for (int i = 0; i < needs.Length; i++)
         {
-            bool sleeping = PlayerPrefs.GetInt("sleep" + reference, 0) == 1;
             if (i == 4 && (no_sleep || sleeping))
             {
                 continue;

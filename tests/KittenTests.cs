@@ -40,9 +40,7 @@ public class KittenTests
     {
         using (Play play = new Play())
         {
-            PlayerPrefs.SetInt("select_kitten", 1);
-            PlayerPrefs.SetInt("kitten_count", 2);
-            PlayerPrefs.SetInt("nbr_cat", 2);
+            play.TwoKittens();
             PlayerPrefs.SetInt("nbr_day", 10);
             play.Start().Do("tap kitten#2", "wait 1.2", "click Panel_bot ask_pet_mirror", "wait 0.3");
             Assert.Equal(Pose.go_mirror, GameSettingsScript.second_kitten.curr_state);

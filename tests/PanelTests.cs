@@ -50,10 +50,8 @@ public class PanelTests
     {
         using (Play play = new Play())
         {
-            PlayerPrefs.SetInt("select_kitten", 1);
+            play.TwoKittens();
             PlayerPrefs.SetInt("tutorial", 15);
-            PlayerPrefs.SetInt("kitten_count", 2);
-            PlayerPrefs.SetInt("nbr_cat", 2);
             string[] needs = { "mood", "hunger", "poop", "fur", "sleep" };
             for (int i = 0; i < 5; i++) PlayerPrefs.SetInt("stat_" + needs[i] + "1", 8000 - 2000 * i + (i == 4 ? 9000 : 0));
             play.Start().Do("click all_button_progress second_kitten");

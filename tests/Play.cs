@@ -43,6 +43,15 @@ public sealed class Play : IDisposable
 
     public GameSettingsScript Settings { get { return GameObject.Find("_GameSettings").GetComponent<GameSettingsScript>(); } }
 
+    /// <summary>Saved state of an earlier play that has two kittens, past the adoption screen.</summary>
+    public Play TwoKittens()
+    {
+        PlayerPrefs.SetInt("select_kitten", 1);
+        PlayerPrefs.SetInt("kitten_count", 2);
+        PlayerPrefs.SetInt("nbr_cat", 2);
+        return this;
+    }
+
     /// <summary>A first start that adopts the second candidate.</summary>
     public Play Adopt()
     {
