@@ -314,7 +314,7 @@ public static class Scenes
         target.Add<QuilleScript>();
         Go("Laser_game", null, new Vector3(0f, -0.15f, 0f)).Add<LaserGameScript>(l => { l.prefab_quille = target; l.panel_top = top; });
         GameObject ball = Prefab(Go("wool_ball", null, new Vector3(2.8f, -0.71f, -1.03f)).Box(new Vector3(0.3f, 0.3f, 0.3f), 12));
-        ball.Add<Rigidbody>(r => { r.isKinematic = true; r.mass = 20f; });
+        ball.Add<Rigidbody>(r => { r.isKinematic = true; r.mass = 5f; });
         ball.Add<TweenPosition>(t => { t.enabled = false; t.from = t.to = new Vector3(2.8f, -0.71f, -1.03f); });
         ball.Add<BallScript>();
         GameObject wool = Go("Wool_game");

@@ -29,7 +29,7 @@ public class LevelWoolScript : MonoBehaviour
         {
             all_tin[i].transform.localPosition = start_pos[i];
             all_tin[i].GetComponent<Rigidbody>().velocity = Vector3.zero;
-            all_tin[i].Active();
+            all_tin[i].gameObject.SetActive(true);
         }
     }
 

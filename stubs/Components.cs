@@ -148,6 +148,8 @@ namespace UnityEngine
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        /// <summary>Share of its sliding speed a body resting on a static collider loses each second.</summary>
+        const float friction = 1f;
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         internal static void Reset() { touching = new HashSet<(Collider, Collider)>(); gravity = new Vector3(0, -9.81f, 0); }
@@ -171,7 +173,7 @@ namespace UnityEngine
             return Colliders().Where(o => o != c && !Related(o, c) && Overlap(o, c));
         }
 
-        /// <summary>Moves the bodies by their velocity and gravity, lands them, then sends the contact messages.</summary>
+        /// <summary>Moves the bodies by their velocity and gravity, lands them with friction, then sends the contact messages.</summary>
         internal static void Simulate()
         {
             float dt = Time.deltaTime;
@@ -193,7 +195,7 @@ namespace UnityEngine
                     if (min.y < omax.y && (min.y + max.y) * 0.5f > omax.y)
                     {
                         body.transform.position = body.transform.position + new Vector3(0, omax.y - min.y, 0);
-                        body.velocity = new Vector3(body.velocity.x, 0, body.velocity.z);
+                        body.velocity = new Vector3(body.velocity.x, 0, body.velocity.z) * Mathf.Max(0f, 1f - friction * dt);
                     }
                 }
             }

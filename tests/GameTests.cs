@@ -38,6 +38,19 @@ public class GameTests
     }
 
     [Fact]
+    public void The_back_button_leaves_the_food_round_without_a_meal()
+    {
+        using (Play play = new Play())
+        {
+            play.Adopt().Do("click Panel_bot ask_pet_eat", "wait 3", "drag kibble bowl", "wait 1.5", "click MiniGames back_button");
+            int hunger = GameSettingsScript.first_kitten.GetComponent<KittenStatsScript>().my_hunger;
+            Assert.True(GameObject.Find("Panel_bot"));
+            for (int i = 0; i < 40; i++) Assert.NotEqual(Pose.eat, play.Do("wait 0.25") != null ? GameSettingsScript.first_kitten.curr_state : Pose.eat);
+            Assert.True(GameSettingsScript.first_kitten.GetComponent<KittenStatsScript>().my_hunger <= hunger);
+        }
+    }
+
+    [Fact]
     public void The_litter_round_fills_stars_with_taps_then_the_kitten_uses_the_litter()
     {
         using (Play play = new Play())
@@ -97,9 +110,30 @@ public class GameTests
         }
     }
 
-    static void KnockWave(Play play)
+    /// <summary>A point of the floor for a touch.</summary>
+    static string Spot(float x, float z)
     {
-        for (int i = 0; i < 3; i++) play.Do("hold table 1.5", "hold quille 2", "wait 0.6");
+        (GameObject.Find("spot") ?? new GameObject("spot")).transform.position = new Vector3(x, -1f, z);
+        return "spot";
+    }
+
+    static void Lure(Play play, float x, float z) { play.Do("tap " + Spot(x, z)); }
+
+    /// <summary>Leads the kitten through the standing laser targets with the dot always 1.5 beyond the next one.</summary>
+    static void Chase(Play play, int targets)
+    {
+        Transform kitten = GameSettingsScript.first_kitten.transform;
+        for (int knocked = 0, step = 0; knocked < targets && step < 600; step++)
+        {
+            GameObject target = Host.Find("quille");
+            string gold = Text("LaserGameScript.label_gold");
+            if (target == null) { Lure(play, step / 10 % 2 == 0 ? -3f : 9f, 3f); continue; }
+            Vector3 beyond = target.transform.position - kitten.position;
+            beyond.y = 0;
+            beyond = target.transform.position + beyond.normalized * 1.5f;
+            Lure(play, beyond.x, beyond.z);
+            if (Text("LaserGameScript.label_gold") != gold) knocked++;
+        }
     }
 
     [Fact]
@@ -111,13 +145,132 @@ public class GameTests
             play.Adopt().Do("click Panel_bot launch_laser_game", "wait 1");
             Assert.Equal(2, play.Settings.nbr_laser);
             Assert.Equal(KittenControllerScript.state.play_laser, GameSettingsScript.first_kitten.curr_state);
-            KnockWave(play);
+            Chase(play, 3);
             Assert.Equal("3", Text("LaserGameScript.label_gold"));
             Assert.Equal(0.12f, GameObject.Find("LaserGameScript.all_slider2").GetComponent<UISlider>().value, 3);
 
             play.Do("click Laser_game button_back", "wait 1");
             Assert.Null(GameObject.Find("laser"));
             Assert.NotEqual(KittenControllerScript.state.play_laser, GameSettingsScript.first_kitten.curr_state);
+        }
+    }
+
+    [Fact]
+    public void A_round_won_without_the_kitten_catching_the_dot_gives_the_no_laser_achievement_and_a_high_five_paid_once()
+    {
+        using (Play play = new Play())
+        {
+            PlayerPrefs.SetInt("nbr_laser", 3);
+            play.Adopt().Do("click Panel_bot launch_laser_game");
+            Chase(play, 3);
+            for (int i = 0; i < 30; i++) { Lure(play, i % 2 == 0 ? -3f : 9f, 3f); play.Do("wait 0.9"); }
+            Chase(play, 3);
+            play.Do("wait 2");
+            Assert.Equal(1, PlayerPrefs.GetInt("hf_0"));
+            Assert.True(GameObject.Find("Panel_bot"));
+
+            play.Do("wait 3");
+            int gold = play.Settings.gold;
+            play.Do("tap paw", "wait 1");
+            int paid = 6 * play.Settings.get_power_item(GameSettingsScript.items.laser);
+            Assert.Equal(gold + paid, play.Settings.gold);
+            Assert.Null(Host.Find("paw"));
+        }
+    }
+
+    [Fact]
+    public void When_the_clock_runs_out_after_the_kitten_caught_the_dot_extra_time_costs_two_emeralds()
+    {
+        using (Play play = new Play())
+        {
+            PlayerPrefs.SetInt("nbr_laser", 3);
+            play.Adopt().Do("click Panel_bot launch_laser_game", "wait 2");
+            Chase(play, 3);
+            play.Do("wait 28");
+            Chase(play, 3);
+            play.Do("wait 0.6");
+            Assert.True(GameObject.Find("LaserGameScript.panel_timer"));
+            play.Do("click Laser_game Buy_croquette");
+            Assert.Equal(8, play.Settings.emerald);
+            Assert.Null(GameObject.Find("LaserGameScript.panel_timer"));
+
+            play.Do("wait 13");
+            Chase(play, 3);
+            play.Settings.emerald = 1;
+            play.Do("wait 0.6");
+            play.Do("click Laser_game Buy_croquette", "wait 2");
+            Assert.True(GameObject.Find("Panel_InApp").transform.localScale.x > 0);
+            Assert.True(GameObject.Find("Panel_bot"));
+            Assert.Equal(0, PlayerPrefs.GetInt("hf_0"));
+        }
+    }
+
+    /// <summary>Throws the ball waiting at the throw spot at the first can still standing.</summary>
+    static void Throw(Play play)
+    {
+        GameObject tin = null;
+        for (int i = 0; i < 4 && tin == null; i++)
+        {
+            tin = Host.Find("tin_" + i);
+            if (tin && !tin.GetComponent<Renderer>().enabled) tin = null;
+        }
+        play.Do("drag " + Wool.Ready() + " " + tin.name, "wait 2");
+    }
+
+    [Fact]
+    public void Wool_cans_knocked_down_clear_levels_for_the_slider_and_stars_and_two_more_balls_cost_two_emeralds()
+    {
+        using (Play play = new Play())
+        {
+            PlayerPrefs.SetInt("task_1", (int)TaskScript.list_task.wool_1_star);
+            PlayerPrefs.SetInt("nbr_wool", 3);
+            play.Adopt().Do("click Panel_bot launch_wool_game", "wait 1");
+            Assert.Equal(2, play.Settings.nbr_wool);
+            Throw(play);
+            Throw(play);
+            Assert.Equal("2/60", Text("WoolGameScript.level_wool"));
+            Assert.Equal("1", Text("WoolGameScript.label_nbr_gold"));
+            Assert.Equal("3/3", Text("WoolGameScript.label_nbr_wool"));
+            Assert.Equal(0.1f, GameObject.Find("WoolGameScript.all_slider2").GetComponent<UISlider>().value, 3);
+
+            for (int i = 0; i < 6; i++) Throw(play);
+            play.Do("wait 5");
+            Assert.Equal("0/3", Text("WoolGameScript.label_nbr_wool"));
+            Assert.True(GameObject.Find("WoolGameScript.panel_timer"));
+            play.Do("click Wool_game buy_wool", "wait 0.5");
+            Assert.Equal(8, play.Settings.emerald);
+            Assert.Equal("2/2", Text("WoolGameScript.label_nbr_wool"));
+            Throw(play);
+            Assert.Equal("4/60", Text("WoolGameScript.level_wool"));
+            Assert.Equal(0, play.Settings.star);
+            while (Text("WoolGameScript.level_wool") == "4/60") Throw(play);
+            Assert.Equal(1, play.Settings.star);
+            Assert.Equal(1, PlayerPrefs.GetInt("valided_task_1"));
+
+            play.Do("click Wool_game button_back");
+            Assert.True(GameObject.Find("Panel_bot"));
+            Assert.Null(Host.Find("wool_ball"));
+        }
+    }
+
+    [Fact]
+    public void Out_of_balls_without_emeralds_the_wool_round_ends_and_the_kitten_brings_the_ball_back()
+    {
+        using (Play play = new Play())
+        {
+            PlayerPrefs.SetInt("nbr_wool", 3);
+            play.Adopt().Do("click Panel_bot launch_wool_game", "wait 1");
+            KittenStatsScript stats = GameSettingsScript.first_kitten.GetComponent<KittenStatsScript>();
+            int mood = stats.my_mood;
+            for (int i = 0; i < 4; i++) play.Do("drag " + Wool.Ready() + " " + Spot(0f, 6f), "wait 1");
+            play.Do("wait 4");
+            play.Settings.emerald = 1;
+            play.Do("click Wool_game buy_wool", "wait 4");
+            Assert.True(GameObject.Find("Panel_InApp").transform.localScale.x > 0);
+            Assert.True(GameObject.Find("Panel_bot"));
+            play.Do("wait 3");
+            Assert.True(stats.my_mood > mood);
+            Assert.True(GameSettingsScript.first_kitten.GetComponent<Animator>().GetBool("high_five"));
         }
     }
 }
