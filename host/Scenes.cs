@@ -201,8 +201,8 @@ public static class Scenes
         Label("label_emerald", top);
         Label("label_star", top);
 
-        // Tasks (kept across scenes, so a root of its own), with the objects it finds by name.
-        GameObject tasks = Go("_Tasks");
+        // Tasks: a panel of the interface, so DontDestroyOnLoad leaves it to the scene, with the objects it finds by name.
+        GameObject tasks = Go("_Tasks", uiRoot);
         GameObject taskPanel = Panel("Panel_task", tasks);
         Go("arrow_show_task", tasks);
         Label("notif_label", Go("notif_red", tasks));

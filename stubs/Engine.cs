@@ -44,8 +44,9 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
         public static void DontDestroyOnLoad(Object obj)
         {
+            // As in the engine, only a root object (with its children) is kept.
             GameObject go = obj is GameObject g ? g : ((Component)obj).gameObject;
-            go.transform.root.gameObject.kept = true;
+            if (go.transform.parent == null) go.kept = true;
         }
     }
 
