@@ -25,6 +25,13 @@ public class HFScript : MonoBehaviour
     {
         panel = this;
         settings = GameObject.Find("_GameSettings").GetComponent<GameSettingsScript>();
+    }
+
+    /// <summary>
+    /// In Start, after each row's Awake has put it in the unvalid layout.
+    /// </summary>
+    void Start()
+    {
         for (int i = 0; i < all_hf.Length; i++)
         {
             all_hf[i].define_description(LanguageScript.get_string(40 + i));

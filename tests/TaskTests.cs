@@ -50,4 +50,27 @@ public class TaskTests
             Assert.NotEqual(PlayerPrefs.GetInt("task_3"), task);
         }
     }
+
+    [Fact]
+    public void An_achievement_reached_shows_its_take_button_and_pays_its_emeralds_once()
+    {
+        using (Play play = new Play())
+        {
+            play.Adopt().Do("tap kitten", "wait 0.3", "tap kitten", "wait 3");
+            OneHFScript row = Host.Find("hf_1").GetComponent<OneHFScript>();
+            Assert.False(row.button_take.activeSelf);
+            play.Do("hold floor 1");
+            Assert.Equal(1, PlayerPrefs.GetInt("hf_1"));
+            Assert.True(row.button_take.activeSelf);
+
+            int emerald = play.Settings.emerald;
+            play.Do("click hf_1 button_money", "click hf_1 button_money");
+            Assert.Equal(emerald + 3, play.Settings.emerald);
+            Assert.True(row.valid.activeSelf);
+
+            play.Restart();
+            Assert.True(Host.Find("hf_1").GetComponent<OneHFScript>().valid.activeSelf);
+            Assert.Equal(emerald + 3, play.Settings.emerald);
+        }
+    }
 }
