@@ -123,14 +123,17 @@ public class Host
     {
         UICamera.isOverUI = true;
         object value = arg == null ? null : int.TryParse(arg, out int i) ? i : (object)arg;
-        int called = 0;
-        foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
+        // The game's own scripts are the button's target; the UI kit's components (a tween's Toggle) answer only when none does.
+        var targets = go.GetComponents<MonoBehaviour>()
+            .Select(b => new { b, m = b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (value == null ? 0 : 1)) })
+            .Where(t => t.m != null).ToList();
+        if (targets.Any(t => t.b.GetType().Assembly == typeof(GameSettingsScript).Assembly))
+            targets = targets.Where(t => t.b.GetType().Assembly == typeof(GameSettingsScript).Assembly).ToList();
+        int called = targets.Count;
+        foreach (var t in targets)
         {
-            MethodInfo m = b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (value == null ? 0 : 1));
-            if (m == null) continue;
-            called++;
-            try { m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { value }); }
+            try { t.m.Invoke(t.b, t.m.GetParameters().Length == 0 ? null : new[] { value }); }
             catch (TargetInvocationException e) { Engine.Fail(e.InnerException); }
         }
         if (called == 0) output.WriteLine("no method " + method + " on " + go.name);
