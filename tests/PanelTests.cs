@@ -105,4 +105,31 @@ public class PanelTests
             Assert.Null(GameObject.Find("emerald_gift(Clone)"));
         }
     }
+
+    static bool Open(string panel) { return GameObject.Find(panel).transform.localScale.x > 0; }
+
+    [Fact]
+    public void One_panel_is_open_at_a_time_and_escape_asks_before_the_game_quits()
+    {
+        using (Play play = new Play())
+        {
+            play.Adopt().Do("click Panel_settings Toggle", "wait 0.5", "click Panel_achievements Toggle_panel", "wait 0.5");
+            Assert.True(Open("Panel_achievements"));
+            Assert.False(Open("Panel_settings"));
+            play.Do("click Panel_achievements Toggle_panel", "wait 0.5");
+            Assert.False(Open("Panel_achievements"));
+
+            play.Do("click Panel_no_money toggle_inapp", "wait 0.5");
+            Assert.True(Open("Panel_no_money") && Open("Panel_InApp"));
+            play.Do("click Panel_screen close_panel");
+            Assert.Null(GameObject.Find("Panel_screen"));
+
+            play.Do("key Escape", "wait 0.5");
+            Assert.True(Open("Panel_quit"));
+            play.Do("click Panel_quit close_panel", "wait 0.5");
+            Assert.False(Open("Panel_quit"));
+            play.Do("key Escape", "wait 0.5", "click Panel_quit close_GAME");
+            Assert.True(Application.quit);
+        }
+    }
 }

@@ -49,4 +49,50 @@ public class SettingsTests
             Assert.Equal(new[] { 0, 42, 7 }, new[] { play.Settings.gold, play.Settings.emerald, play.Settings.star });
         }
     }
+
+    [Fact]
+    public void Sound_is_saved_for_the_next_start_and_each_promo_code_pays_once()
+    {
+        using (Play play = new Play())
+        {
+            play.Adopt().Do("click Panel_settings ChangeSound");
+            Assert.Equal(0f, AudioListener.volume);
+            play.Restart();
+            Assert.Equal(0f, AudioListener.volume);
+            play.Do("click Panel_settings ChangeSound");
+            Assert.Equal(1f, AudioListener.volume);
+
+            int gold = play.Settings.gold, emerald = play.Settings.emerald;
+            play.Do("type PanelSettingsScript.label_promo PROMOCODEONE", "click Panel_settings Check_promo_code", "click Panel_settings Check_promo_code");
+            Assert.Equal(gold + 1000, play.Settings.gold);
+            Assert.Equal(emerald + 100, play.Settings.emerald);
+            play.Do("type PanelSettingsScript.label_promo promocodetwo", "click Panel_settings Check_promo_code");
+            Assert.Equal(gold + 101000, play.Settings.gold);
+            Assert.Equal("", GameObject.Find("PanelSettingsScript.label_promo").GetComponent<UILabel>().text);
+
+            play.Do("click Panel_settings Rate", "click Panel_settings ShareDailyKitten");
+            Assert.Contains("URL market://details?id=com.zenvatragames.dailykitten", play.Output.ToString());
+            Assert.StartsWith(LanguageScript.get_string(2) + " https://play.google.com/", Prime31.EtceteraAndroid.Shared[0]);
+        }
+    }
+
+    [Fact]
+    public void The_promoted_game_pays_its_emeralds_once_from_either_link()
+    {
+        using (Play play = new Play())
+        {
+            int emerald = play.Adopt().Settings.emerald;
+            play.Do("click Panel_InApp OpenFightKub", "wait 4");
+            Assert.Equal(emerald, play.Settings.emerald);
+            play.Do("wait 1.5", "click Panel_InApp OpenFightKub", "click Panel_promo OpenFightKub", "wait 6");
+            Assert.Equal(emerald + 25, play.Settings.emerald);
+        }
+        using (Play play = new Play())
+        {
+            int emerald = play.Adopt().Settings.emerald;
+            play.Do("click Panel_promo OpenFightKub", "click Panel_promo OpenFightKub");
+            Assert.Equal(emerald + 30, play.Settings.emerald);
+            Assert.Contains("URL market://details?id=com.zenvatragames.fightkub", play.Output.ToString());
+        }
+    }
 }
