@@ -1,5 +1,8 @@
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
+using GoogleMobileAds.Api;
+using System.Linq;
 using Xunit;
 
 public class MoneyTests
@@ -43,5 +46,45 @@ public class MoneyTests
             Assert.Equal(emerald + 120, play.Settings.emerald);
         }
         UnityPurchasing.Prices.Clear();
+    }
+
+    static int Ads(Play play) { return play.Output.ToString().Split('\n').Count(l => l.StartsWith("AD ")); }
+
+    [Fact]
+    public void Back_home_an_ad_shows_only_when_one_is_ready_and_the_cooldown_allows()
+    {
+        using (Play play = new Play())
+        {
+            InterstitialAd.Fill = true;
+            play.Adopt().Do("load level", "wait 1");
+            Assert.Equal(0, Ads(play));
+            InterstitialAd.Fill = false;
+            play.Do("wait 25", "load level", "wait 1");
+            Assert.Contains("AD interstitial interstitial-home", play.Output.ToString());
+
+            Advertisement.Ready["video"] = ShowResult.Finished;
+            play.Do("wait 60", "load level", "wait 1");
+            Assert.Equal(1, Ads(play));
+            play.Do("wait 120", "load level", "wait 1");
+            Assert.Contains("AD video Finished", play.Output.ToString());
+        }
+    }
+
+    [Fact]
+    public void The_rewarded_video_pays_two_emeralds_only_when_watched_to_the_end()
+    {
+        using (Play play = new Play())
+        {
+            int emerald = play.Adopt().Do("tap video_screen", "wait 0.5").Settings.emerald;
+            Assert.True(Open("Panel_video"));
+            foreach (ShowResult result in new[] { ShowResult.Skipped, ShowResult.Failed, ShowResult.Finished })
+            {
+                Advertisement.Ready["rewardedVideo"] = result;
+                play.Do("click Panel_video play_ads", "wait 0.6");
+            }
+            play.Do("click Panel_video play_ads");
+            Assert.Equal(emerald + 2, play.Settings.emerald);
+            Assert.Equal(3, Ads(play));
+        }
     }
 }
