@@ -40,7 +40,6 @@ public class Host
         else
             foreach (KeyValuePair<FieldInfo, object> pair in initialStatics) pair.Key.SetValue(null, pair.Value);
         GoogleAnalytics.Client.Hits.Clear();
-        Prime31.EtceteraAndroid.Scheduled.Clear();
         Prime31.EtceteraAndroid.Shared.Clear();
         UnityEngine.Advertisements.Advertisement.Ready.Clear();
         GoogleMobileAds.Api.InterstitialAd.Fill = false;

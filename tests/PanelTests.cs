@@ -132,4 +132,35 @@ public class PanelTests
             Assert.True(Application.quit);
         }
     }
+
+    static string Text(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
+
+    [Fact]
+    public void The_counters_and_the_items_at_home_follow_the_saved_state_and_each_change_across_scene_loads()
+    {
+        using (Play play = new Play())
+        {
+            PlayerPrefs.SetInt("dream_jump", 2);
+            PlayerPrefs.SetInt("dream_run", 3);
+            PlayerPrefs.SetInt("food_active", 7);
+            PlayerPrefs.SetInt("poop_active", 21);
+            play.Adopt();
+            NotifDreamScript dream = UnityEngine.Object.FindObjectOfType<NotifDreamScript>();
+            Assert.True(dream.notif.activeSelf);
+            Assert.Equal("5", dream.label.text);
+            Assert.True(UnityEngine.Object.FindObjectOfType<ActiveFoodItemScript>().all_items[1].activeSelf);
+            ActivePoopScript litter = UnityEngine.Object.FindObjectOfType<ActivePoopScript>();
+            Assert.Same(litter.all_items[1], litter.litiere_renderer.material);
+
+            play.Settings.gold = 77;
+            play.Settings.star = 4;
+            Assert.Equal("77", Text("label_gold"));
+            Assert.Equal("4", Text("label_star"));
+            play.Do("load level", "wait 0.5");
+            Assert.Equal("77", Text("label_gold"));
+            Assert.Equal("4", UnityEngine.Object.FindObjectOfType<PanelBotScript>().count_stars.label.text);
+            play.Settings.emerald = 3;
+            Assert.Equal("3", Text("label_emerald"));
+        }
+    }
 }

@@ -1,3 +1,5 @@
+using System.Linq;
+using Prime31;
 using UnityEngine;
 using Xunit;
 
@@ -93,6 +95,42 @@ public class SettingsTests
             play.Do("click Panel_promo OpenFightKub", "click Panel_promo OpenFightKub");
             Assert.Equal(emerald + 30, play.Settings.emerald);
             Assert.Contains("URL market://details?id=com.zenvatragames.fightkub", play.Output.ToString());
+        }
+    }
+
+    static int[] Reminders()
+    {
+        return new[] { 0, 1, 3, 7, 21 }.Select(day => PlayerPrefs.GetInt("notificationID_day" + day, -1)).ToArray();
+    }
+
+    [Fact]
+    public void Each_start_replaces_the_five_reminders_in_the_players_language_unless_they_are_off()
+    {
+        Application.systemLanguage = SystemLanguage.French;
+        try
+        {
+            using (Play play = new Play())
+            {
+                play.Adopt();
+                int[] first = Reminders();
+                Assert.Equal(new long[] { 21600, 86400, 259200, 604800, 1814400 }, first.Select(id => EtceteraAndroid.Scheduled[id].secondsFromNow));
+                Assert.All(first, id => Assert.Equal("Miaouuu", EtceteraAndroid.Scheduled[id].title));
+
+                play.Restart();
+                int[] second = Reminders();
+                Assert.DoesNotContain(first, id => EtceteraAndroid.Scheduled.ContainsKey(id));
+                Assert.All(second, id => Assert.True(EtceteraAndroid.Scheduled.ContainsKey(id)));
+
+                play.Host.Quit();
+                PlayerPrefs.SetInt("notif", 0);
+                play.Restart();
+                Assert.Equal(second, Reminders());
+                Assert.All(second, id => Assert.True(EtceteraAndroid.Scheduled.ContainsKey(id)));
+            }
+        }
+        finally
+        {
+            Application.systemLanguage = SystemLanguage.English;
         }
     }
 }
