@@ -424,30 +424,33 @@ public static class Scenes
         Go("Panel_kittens", ui).Add<BathroomPanelTopScript>(p => p.kitten = kitten);
     }
 
-    /// <summary>The bell dream: the kitten jumping from bell to bell.</summary>
+    /// <summary>The bell dream: the kitten jumping from bell to bell, in the plane z = -3 where a restart puts it.</summary>
     static void JumpSnow()
     {
         Settings();
-        MainCamera(new Vector3(0f, 2f, -12f), Vector3.zero);
+        Camera camera = MainCamera(new Vector3(0f, 2f, -12f), Vector3.zero);
         Go("explode").Add<ParticleSystem>();
         GameObject ui = UiRoot();
+        Panel("Panel_InApp", ui).Add<PanelInAppScript>();
         Go("Panel_game", ui).Add<BellPanelGameScript>();
         GameObject score = Go("Panel_score", ui);
         score.Add<TweenPosition>(t => t.enabled = false);
         score.Add<PanelScoreScript>();
-        Go("ground", null, new Vector3(0f, -1f, 0f)).Box(new Vector3(20f, 1f, 4f)).Tagged("ground");
+        Go("ground", null, new Vector3(0f, -2.8f, -3f)).Box(new Vector3(20f, 1f, 4f)).Tagged("ground");
+        Go("loose", null, new Vector3(0f, -2.2f, -3f)).Box(new Vector3(20f, 0.4f, 4f), 0, true);
         GameObject bell = Prefab(Go("bell").Box(new Vector3(0.6f, 0.6f, 0.6f), 0, true).Tagged("bell"));
         bell.Add<BellScript>();
-        GameObject rows = Go("bells", null, new Vector3(0f, 3f, 0f)).Box(new Vector3(16f, 0.2f, 4f), 0, true);
-        rows.Add<BellGenerateBellScript>(b => b.prefab_bell = bell);
-        GameObject kitten = Go("kitten", null, new Vector3(0f, 0f, 0f)).Box(new Vector3(0.6f, 0.6f, 0.6f)).Tagged("kitten");
+        // Eight rows of bells, 10 apart: a row passed moves 80 up, above the others.
+        BellGenerateBellScript[] rows = Enumerable.Range(0, 8).Select(i => Go("bells", null, new Vector3(0f, 3f + 10f * i, -3f)).Box(new Vector3(16f, 0.2f, 4f), 0, true)
+            .Add<BellGenerateBellScript>(b => { b.prefab_bell = bell; b.first_one = i == 0; })).ToArray();
+        GameObject kitten = Go("kitten", null, new Vector3(0f, -2f, -3f)).Box(new Vector3(0.6f, 0.6f, 0.6f)).Tagged("kitten");
         kitten.Add<Rigidbody>();
         kitten.Add<Animator>();
         kitten.Add<KittenCustomizeScript>(k => k.body_renderer = kitten.Add<Renderer>());
         kitten.Add<FadingScript>();
-        kitten.Add<BellGameScript>(b => b.fadingScript = kitten.GetComponent<FadingScript>());
-        Go("teleport_left", null, new Vector3(-7.5f, 5f, 0f)).Box(new Vector3(0.2f, 40f, 4f), 0, true).Add<BellTeleportScript>();
-        Go("teleport_right", null, new Vector3(7.5f, 5f, 0f)).Box(new Vector3(0.2f, 40f, 4f), 0, true).Add<BellTeleportScript>();
+        kitten.Add<BellGameScript>(b => { b.fadingScript = kitten.GetComponent<FadingScript>(); b.myCamera = camera.transform; b.firstBellGenerate = rows[0]; });
+        Go("teleport_left", null, new Vector3(-7.5f, 5f, -3f)).Box(new Vector3(0.2f, 40f, 4f), 0, true).Add<BellTeleportScript>();
+        Go("teleport_right", null, new Vector3(7.5f, 5f, -3f)).Box(new Vector3(0.2f, 40f, 4f), 0, true).Add<BellTeleportScript>();
     }
 
     /// <summary>The slot machine and the wheel.</summary>

@@ -182,6 +182,7 @@ namespace UnityEngine
             {
                 if (body.isKinematic || body.destroyed) continue;
                 if (body.useGravity) body.velocity = body.velocity + gravity * dt;
+                float fall = -body.velocity.y * dt;
                 body.transform.position = body.transform.position + body.velocity * dt;
                 Collider own = body.GetComponent<Collider>();
                 if (own == null || own.isTrigger || body.velocity.y > 0) continue;
@@ -192,7 +193,8 @@ namespace UnityEngine
                     if (ob != null && !ob.isKinematic) continue;
                     own.Bounds(out Vector3 min, out Vector3 max);
                     other.Bounds(out Vector3 omin, out Vector3 omax);
-                    if (min.y < omax.y && (min.y + max.y) * 0.5f > omax.y)
+                    // Lands on a top it was above before this step, even when the step took its middle below it.
+                    if (min.y < omax.y && (min.y + max.y) * 0.5f + Mathf.Max(0f, fall) > omax.y)
                     {
                         body.transform.position = body.transform.position + new Vector3(0, omax.y - min.y, 0);
                         body.velocity = new Vector3(body.velocity.x, 0, body.velocity.z) * Mathf.Max(0f, 1f - friction * dt);

@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -48,6 +50,58 @@ public class SceneTests
             play.Do("click Panel_kittens select_first_kitten");
             Assert.True(GameObject.Find("kitten"));
             Assert.Equal(0, tabs.kitten.GetComponent<KittenCustomizeScript>().reference);
+        }
+    }
+
+    /// <summary>Steers the kitten with the arrow keys toward the nearest bell on its way until the score passes the given one.</summary>
+    static void Bounce(Play play, int score)
+    {
+        Transform kitten = GameObject.Find("kitten").transform;
+        BellPanelGameScript panel = UnityEngine.Object.FindObjectOfType<BellPanelGameScript>();
+        for (int i = 0; i < 200 && panel.get_score() <= score; i++)
+        {
+            float ahead = kitten.position.y + 0.8f * System.Math.Sign(kitten.GetComponent<Rigidbody>().velocity.y);
+            GameObject bell = Engine.All.Where(g => g.activeInHierarchy && g.GetComponent<BellScript>())
+                .OrderBy(g => Mathf.Abs(g.transform.position.y - ahead)).First();
+            float dx = bell.transform.position.x - kitten.position.x;
+            if (Mathf.Abs(dx) > 0.2f) play.Do("key " + (dx > 0 ? "RightArrow " : "LeftArrow ") + (Mathf.Abs(dx) / 10f).ToString(CultureInfo.InvariantCulture));
+            play.Do("wait 0.1");
+        }
+    }
+
+    [Fact]
+    public void In_the_bell_dream_bells_bounce_the_kitten_for_points_and_a_fall_pays_the_score_or_restarts_it()
+    {
+        using (Play play = new Play())
+        {
+            play.Adopt().Host.Quit();
+            PlayerPrefs.SetInt("sleep0", 1);
+            PlayerPrefs.SetInt("startSleep0", (int)(System.DateTime.UtcNow - new System.DateTime(2000, 1, 1, 8, 0, 0, System.DateTimeKind.Utc)).TotalSeconds);
+            play.Restart().Do("tap kitten", "wait 0.5", "click Panel_sleep dream", "wait 2");
+            Assert.Equal("jump_snow", Application.loadedLevelName);
+
+            play.Do("tap kitten");
+            Bounce(play, 500);
+            Assert.Equal(1, PlayerPrefs.GetInt("tuto_snow"));
+            BellPanelGameScript panel = UnityEngine.Object.FindObjectOfType<BellPanelGameScript>();
+            Assert.Equal(panel.get_score() + "", panel.score.text);
+            int gold = play.Settings.gold;
+            for (int i = 0; i < 30 && GameObject.Find("Panel_game"); i++) play.Do("wait 0.5");
+            Assert.Equal(83f, Engine.All.First(g => g.name == "bells").transform.position.y);
+            Assert.Equal(gold + panel.get_score() / 125, play.Settings.gold);
+
+            play.Do("click kitten reset_game", "wait 0.5", "tap kitten", "key LeftArrow 0.8");
+            Assert.Equal(8, play.Settings.emerald);
+            Assert.True(GameObject.Find("kitten").transform.position.x > 0);
+            play.Do("wait 8");
+            Assert.Equal(0, UnityEngine.Object.FindObjectOfType<BellPanelGameScript>().get_score());
+            Assert.Equal(new Vector3(0f, -2f, -3f), GameObject.Find("kitten").transform.position);
+
+            play.Settings.emerald = 1;
+            play.Do("click kitten reset_game", "wait 0.5");
+            Assert.True(GameObject.Find("Panel_InApp").transform.localScale.x > 0);
+            play.Do("key Escape", "wait 2");
+            Assert.Equal("level", Application.loadedLevelName);
         }
     }
 }
