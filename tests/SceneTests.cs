@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -101,6 +102,67 @@ public class SceneTests
             play.Do("click kitten reset_game", "wait 0.5");
             Assert.True(GameObject.Find("Panel_InApp").transform.localScale.x > 0);
             play.Do("key Escape", "wait 2");
+            Assert.Equal("level", Application.loadedLevelName);
+        }
+    }
+
+    [Fact]
+    public void A_spin_costs_a_star_the_reels_stop_on_the_line_a_triple_pays_and_every_twelfth_spin_is_a_task()
+    {
+        using (Play play = new Play())
+        {
+            PlayerPrefs.SetInt("task_1", (int)TaskScript.list_task.slots_machine_12);
+            play.Adopt().Settings.star = 12;
+            play.Do("click Panel_bot launch_slot_machine", "wait 2");
+            Assert.Equal("slot_machine_level_new", Application.loadedLevelName);
+            PanelGameCasinoScript machine = UnityEngine.Object.FindObjectOfType<PanelGameCasinoScript>();
+            for (int spin = 1; spin <= 12; spin++)
+            {
+                int gold = play.Settings.gold, emerald = play.Settings.emerald, star = play.Settings.star;
+                play.Do("click Panel_casino Start_game", "wait 20");
+                // The symbol on the line is the strip's slot: one every 66 units from -66, in the order of the enum.
+                PanelGameCasinoScript.items[] line = Enumerable.Range(0, 3).Select(reel => machine.allItems.Skip(2 * reel).Take(2)
+                    .Select(strip => strip.localPosition.y).Where(y => machine.pos_reference(y) == y).Select(y => (PanelGameCasinoScript.items)((int)(y + 66) / 66)).Single()).ToArray();
+                bool paid = play.Settings.gold != gold || play.Settings.emerald != emerald || play.Settings.star != star - 1;
+                Assert.Equal(line.Distinct().Count() == 1, paid);
+                if (line[0] == PanelGameCasinoScript.items.gold_low && paid) Assert.Equal(gold + 500, play.Settings.gold);
+                Assert.Equal(spin == 12 ? 1 : 0, PlayerPrefs.GetInt("valided_task_1"));
+            }
+            play.Settings.star = 0;
+            play.Do("click Panel_casino Start_game", "wait 0.5");
+            Assert.True(machine.panel_buy.transform.localScale.x > 0);
+            play.Do("key Escape", "wait 2");
+            Assert.Equal("level", Application.loadedLevelName);
+        }
+    }
+
+    [Fact]
+    public void The_wheel_costs_five_stars_stops_on_the_drawn_slot_and_pays_it_once()
+    {
+        using (Play play = new Play())
+        {
+            play.Adopt().Settings.star = 10;
+            play.Do("click Panel_bot launch_slot_machine", "wait 2");
+            PanelFortunScript wheel = UnityEngine.Object.FindObjectOfType<PanelFortunScript>();
+            int gold = play.Settings.gold, emerald = play.Settings.emerald;
+            play.Do("click Panel_wheel Go", "click Panel_wheel Go", "wait 7");
+            Assert.Equal(5, play.Settings.star);
+            // Each slot's angle and prize, in gold and emeralds.
+            var prizes = new Dictionary<int, int[]> { { 295, new[] { 100, 0 } }, { 245, new[] { 0, 2 } }, { 205, new[] { 10, 0 } }, { 155, new[] { 0, 10 } },
+                { 115, new[] { 10, 0 } }, { 65, new[] { 0, 25 } }, { 22, new[] { 500, 0 } }, { 335, new[] { 0, 100 } } };
+            int[] prize = prizes[Mathf.RoundToInt(wheel.wheel.rotation.eulerAngles.z)];
+            Assert.Equal(gold + prize[0], play.Settings.gold);
+            Assert.Equal(emerald + prize[1], play.Settings.emerald);
+
+            play.Settings.star = 4;
+            play.Do("click Panel_wheel Go", "wait 0.5");
+            Assert.True(wheel.noStarsTween.transform.localScale.x > 0);
+            play.Settings.emerald = 15;
+            play.Do("click Panel_wheel Buy", "click Panel_wheel Buy", "wait 0.5");
+            Assert.Equal(54, play.Settings.star);
+            Assert.Equal(0, play.Settings.emerald);
+            Assert.True(GameObject.Find("Panel_InApp").transform.localScale.x > 0);
+            play.Do("click Panel_wheel go_back_home", "wait 2");
             Assert.Equal("level", Application.loadedLevelName);
         }
     }
