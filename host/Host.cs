@@ -93,7 +93,7 @@ public class Host
         {
             switch (w[0])
             {
-                case "click": Click(Need(w[1]), w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); break;
+                case "click": Click(Need(w[1]), w[2], w.Skip(3).ToArray()); break;
                 case "tap": Press(ScreenPoint(Need(string.Join(" ", w.Skip(1)))), 0f); break;
                 case "hold": Press(ScreenPoint(Need(w[1])), Number(w[2])); break;
                 case "drag": Drag(ScreenPoint(Need(w[1])), ScreenPoint(Need(w[2]))); break;
@@ -117,22 +117,22 @@ public class Host
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-    /// <summary>A button of the interface: the method is called on the scripts of the object, the touch on the interface.</summary>
-    public void Click(GameObject go, string method, string arg)
+    /// <summary>A button of the interface: the method is called on the scripts of the object, with the button's arguments, the touch on the interface.</summary>
+    public void Click(GameObject go, string method, string[] args)
     {
         UICamera.isOverUI = true;
-        object value = arg == null ? null : int.TryParse(arg, out int i) ? i : (object)arg;
+        object[] values = args.Select(a => int.TryParse(a, out int i) ? i : bool.TryParse(a, out bool b) ? b : (object)a).ToArray();
         // The game's own scripts are the button's target; the UI kit's components (a tween's Toggle) answer only when none does.
         var targets = go.GetComponents<MonoBehaviour>()
             .Select(b => new { b, m = b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (value == null ? 0 : 1)) })
+                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == values.Length) })
             .Where(t => t.m != null).ToList();
         if (targets.Any(t => t.b.GetType().Assembly == typeof(GameSettingsScript).Assembly))
             targets = targets.Where(t => t.b.GetType().Assembly == typeof(GameSettingsScript).Assembly).ToList();
         int called = targets.Count;
         foreach (var t in targets)
         {
-            try { t.m.Invoke(t.b, t.m.GetParameters().Length == 0 ? null : new[] { value }); }
+            try { t.m.Invoke(t.b, values); }
             catch (TargetInvocationException e) { Engine.Fail(e.InnerException); }
         }
         if (called == 0) output.WriteLine("no method " + method + " on " + go.name);

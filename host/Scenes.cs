@@ -18,7 +18,7 @@ public static class Scenes
     static readonly Dictionary<string, int> lengths = new Dictionary<string, int>
     {
         { "all_stars", 3 }, { "all_sprite_stars", 3 }, { "all_particles", 3 }, { "all_day", 41 },
-        { "all_lookat", 2 }, { "button_action", 2 }, { "othersPanel", 1 }, { "all_hf", 4 }, { "rewards", 4 },
+        { "all_lookat", 2 }, { "button_action", 2 }, { "othersPanel", 1 }, { "all_hf", 4 }, { "rewards", 4 }, { "reference_go", 24 },
     };
     const int DefaultLength = 12;
 
@@ -481,7 +481,12 @@ public static class Scenes
     static void ShopItems()
     {
         GameObject shop = Shop();
-        shop.Add<PanelShopItemScript>(p => p.fadingScript = shop.GetComponent<FadingScript>());
+        // References 0..23 (toys, food, litter by category); the top item of each category costs 20 emeralds, the others 100 gold per power.
+        shop.Add<PanelShopItemScript>(p =>
+        {
+            p.fadingScript = shop.GetComponent<FadingScript>();
+            p.priceItems = Enumerable.Range(0, 24).Select(i => new[] { 9, 13, 16, 23 }.Contains(i) ? 20 : 100 * (1 + i % 3)).ToArray();
+        });
     }
 
     /// <summary>What both shops hold: settings, camera, the two buying panels and the shop's panel.</summary>

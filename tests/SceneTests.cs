@@ -166,4 +166,43 @@ public class SceneTests
             Assert.Equal("level", Application.loadedLevelName);
         }
     }
+
+    [Fact]
+    public void The_item_shop_shows_an_items_power_and_price_locks_it_by_day_and_sells_it_for_its_currency()
+    {
+        using (Play play = new Play())
+        {
+            PlayerPrefs.SetInt("task_1", (int)TaskScript.list_task.buy_kibble);
+            play.Adopt().Do("click Panel_bot launch_shop_items", "wait 2");
+            Assert.Equal("shop_items", Application.loadedLevelName);
+            PanelShopItemScript shop = UnityEngine.Object.FindObjectOfType<PanelShopItemScript>();
+            play.Do("click Panel_shop active_eat", "click Panel_shop select_item 7 false");
+            Assert.Equal(new[] { "++", "+400", "200" }, new[] { shop.labelStat.text, shop.labelBonusGold.text, shop.labelPrice.text });
+            Assert.True(shop.all_button[1].activeSelf);
+            Assert.Equal(LanguageScript.get_string(0) + " 3", shop.label_day.text);
+
+            play.Do("click Panel_shop select_item 17 false");
+            Assert.True(shop.all_button[0].activeSelf);
+            play.Settings.gold = 350;
+            play.Do("click Panel_shop buy_item");
+            Assert.Equal(50, play.Settings.gold);
+            Assert.Equal(4, play.Settings.nbr_food);
+            Assert.Equal(1, PlayerPrefs.GetInt("valided_task_1"));
+            play.Do("click Panel_shop select_item 17 false", "click Panel_shop buy_item", "wait 0.5");
+            Assert.Equal(50, play.Settings.gold);
+            Assert.True(GameObject.Find("Panel_InApp").transform.localScale.x > 0);
+
+            play.Do("click Panel_shop active_wool", "click Panel_shop select_item 13 true", "click Panel_shop buy_item");
+            Assert.Equal(10, play.Settings.emerald);
+            play.Settings.emerald = 25;
+            play.Do("click Panel_shop buy_item");
+            Assert.Equal(5, play.Settings.emerald);
+            Assert.Equal(13, play.Settings.get_item_active(GameSettingsScript.items.wool));
+            Assert.Equal(200, play.Settings.nbr_wool);
+
+            play.Do("key Escape", "wait 2");
+            Assert.Equal("level", Application.loadedLevelName);
+            Assert.True(UnityEngine.Object.FindObjectOfType<ActiveFoodItemScript>().all_items[3].activeSelf);
+        }
+    }
 }
