@@ -474,7 +474,15 @@ public static class Scenes
         GameObject kitten = Go("kitten").Tagged("kitten");
         KittenCustomizeScript custo = kitten.Add<KittenCustomizeScript>(k => k.body_renderer = kitten.Add<Renderer>());
         GameObject shop = Shop();
-        shop.Add<PanelShopNewScript>(p => { p.kittenCusto = custo; p.fadingScript = shop.GetComponent<FadingScript>(); });
+        // Item i of each category costs 200 gold per rank and comes on day i + 1.
+        int[] prices = Enumerable.Range(1, DefaultLength).Select(i => 200 * i).ToArray(), days = Enumerable.Range(1, DefaultLength).ToArray();
+        shop.Add<PanelShopNewScript>(p =>
+        {
+            p.kittenCusto = custo;
+            p.fadingScript = shop.GetComponent<FadingScript>();
+            p.price_helmets = p.price_jewels = p.price_necks = p.price_glasses = p.price_eyes = prices;
+            p.day_helmets = p.day_jewels = p.day_necks = p.day_glasses = p.day_eyes = days;
+        });
     }
 
     /// <summary>The shop of toys, food and litter.</summary>

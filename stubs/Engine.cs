@@ -466,7 +466,14 @@ namespace UnityEngine
                     if (f.DeclaringType == typeof(MonoBehaviour) || f.DeclaringType == typeof(Behaviour)) continue;
                     object v = f.GetValue(src);
                     if (v != null && map.TryGetValue(v, out object inClone)) v = inClone;
-                    else if (v is Array a && !(v is string)) v = a.Clone();
+                    else if (v is Array a)
+                    {
+                        // An array's elements inside the copied tree point to their copies, as the engine does.
+                        Array copy = (Array)a.Clone();
+                        for (int i = 0; i < copy.Length; i++)
+                            if (copy.GetValue(i) is object e && map.TryGetValue(e, out object m)) copy.SetValue(m, i);
+                        v = copy;
+                    }
                     f.SetValue(dst, v);
                 }
         }

@@ -205,4 +205,41 @@ public class SceneTests
             Assert.True(UnityEngine.Object.FindObjectOfType<ActiveFoodItemScript>().all_items[3].activeSelf);
         }
     }
+
+    [Fact]
+    public void The_outfit_shop_sells_wears_and_unlocks_items_for_each_kitten_and_home_shows_them()
+    {
+        using (Play play = new Play())
+        {
+            play.TwoKittens().Start().Settings.gold = 250;
+            play.Do("click Panel_bot launch_shop_new", "wait 2");
+            Assert.Equal("shop_new", Application.loadedLevelName);
+            PanelShopNewScript shop = UnityEngine.Object.FindObjectOfType<PanelShopNewScript>();
+            Assert.Equal("200", shop.price_label.text);
+            play.Do("click Panel_shop Buy false");
+            Assert.Equal(50, play.Settings.gold);
+            Assert.True(shop.unlocked.activeSelf);
+            Assert.Equal(0, PlayerPrefs.GetInt("first_kitten_helmet"));
+
+            play.Do("click Panel_shop Next_item");
+            Assert.Equal(LanguageScript.get_string(0) + " 2", shop.day_locked.text);
+            play.Do("click Panel_shop Buy false", "click Panel_shop Buy_unlock", "wait 0.5");
+            Assert.Equal("17", shop.priceUnlock.text);
+            Assert.True(GameObject.Find("Panel_InApp").transform.localScale.x > 0);
+            play.Settings.emerald = 20;
+            play.Do("click Panel_shop Buy_unlock");
+            Assert.Equal(3, play.Settings.emerald);
+            Assert.Equal(1, PlayerPrefs.GetInt("first_kitten_helmet"));
+
+            play.Do("click Panel_shop Select_second_kitten", "click Panel_shop Buy false", "wait 0.5");
+            Assert.Equal(-1, PlayerPrefs.GetInt("second_kitten_helmet", -1));
+            Assert.True(GameObject.Find("Panel_golds").transform.localScale.x > 0);
+            play.Do("click Panel_shop Select_first_kitten", "click Panel_shop Previous_item");
+            Assert.Equal(0, PlayerPrefs.GetInt("first_kitten_helmet"));
+
+            play.Do("click Panel_shop go_back_home", "wait 3");
+            Assert.Equal("level", Application.loadedLevelName);
+            Assert.True(GameSettingsScript.first_kitten.GetComponent<KittenCustomizeScript>().new_stuff[0].activeSelf);
+        }
+    }
 }
