@@ -242,4 +242,57 @@ public class SceneTests
             Assert.True(GameSettingsScript.first_kitten.GetComponent<KittenCustomizeScript>().new_stuff[0].activeSelf);
         }
     }
+
+    /// <summary>A trigger of the run dream's tutorial, placed as that scene would place it.</summary>
+    static TutorialRunScript RunTrigger(float x, bool activate, bool last, GameObject decor, RunGroundScript ground)
+    {
+        GameObject go = new GameObject("tuto_run_trigger");
+        go.SetActive(false);
+        go.transform.position = new Vector3(x, 0f, 0f);
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        TutorialRunScript trigger = go.AddComponent<TutorialRunScript>();
+        trigger.arrow = Engine.All.FirstOrDefault(g => g.name == "arrow") ?? new GameObject("arrow");
+        trigger.activate = activate;
+        trigger.last_one = last;
+        trigger.tutorial_decor_tuto = decor;
+        trigger.groundTutorial = ground;
+        go.SetActive(true);
+        return trigger;
+    }
+
+    [Fact]
+    public void The_run_tutorial_triggers_slow_time_at_each_arrow_and_the_last_one_ends_the_tutorial_for_good()
+    {
+        using (Play play = new Play())
+        {
+            play.Start();
+            GameObject decor = new GameObject("decor");
+            RunGroundScript ground = new GameObject("run_ground").AddComponent<RunGroundScript>();
+            RunTrigger(3f, true, false, decor, ground);
+            RunTrigger(6f, false, false, decor, ground);
+            RunTrigger(9f, false, true, decor, ground);
+            GameObject runner = new GameObject("runner") { tag = "kitten" };
+            runner.AddComponent<BoxCollider>();
+            runner.AddComponent<Rigidbody>().useGravity = false;
+
+            runner.transform.position = new Vector3(3f, 0f, 0f);
+            play.Do("wait 0.1");
+            Assert.Equal(0.1f, Time.timeScale);
+            Assert.True(GameObject.Find("arrow"));
+            runner.transform.position = new Vector3(6f, 0f, 0f);
+            play.Do("wait 0.1");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Null(GameObject.Find("arrow"));
+            Assert.True(ground.tutorial_area);
+            runner.transform.position = new Vector3(9f, 0f, 0f);
+            play.Do("wait 0.1");
+            Assert.False(ground.tutorial_area);
+            Assert.Null(GameObject.Find("decor"));
+
+            play.Restart();
+            decor = new GameObject("decor");
+            RunTrigger(9f, false, true, decor, new GameObject("run_ground").AddComponent<RunGroundScript>());
+            Assert.False(decor.activeSelf);
+        }
+    }
 }
