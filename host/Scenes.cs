@@ -410,7 +410,7 @@ public static class Scenes
         Go("soap", null, new Vector3(-2f, -0.8f, -8f)).Box(new Vector3(0.5f, 0.3f, 0.5f), 16);
         Go("shower", null, new Vector3(2f, -0.8f, -8f)).Box(new Vector3(0.5f, 0.3f, 0.5f), 17);
         GameObject water = Go("water_particles");
-        water.Add<ParticleSystem>();
+        water.Add<ParticleSystem>(p => p.reach = 2.5f);
         WaterParticlesScript waterScript = water.Add<WaterParticlesScript>(w => { w.kitten_animator = kitten.GetComponent<Animator>(); w.kitten_custo = custo; w.kittenStats = stats; });
         Go("_Bathroom").Add<BathroomScript>(b =>
         {

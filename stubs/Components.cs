@@ -173,7 +173,7 @@ namespace UnityEngine
             return Colliders().Where(o => o != c && !Related(o, c) && Overlap(o, c));
         }
 
-        /// <summary>Moves the bodies by their velocity and gravity, lands them with friction, then sends the contact messages.</summary>
+        /// <summary>Moves the bodies by their velocity and gravity, lands them with friction, then sends the contact and particle messages.</summary>
         internal static void Simulate()
         {
             float dt = Time.deltaTime;
@@ -231,6 +231,15 @@ namespace UnityEngine
                     SendAll(b, "OnTriggerExit", a);
                 }
             touching = now;
+            foreach (ParticleSystem ps in Engine.All.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<ParticleSystem>()).Where(p => p.isPlaying && p.reach > 0f).ToList())
+                foreach (Collider c in all.Where(c => c.Live && c.gameObject.activeInHierarchy && !c.isTrigger))
+                {
+                    c.Bounds(out Vector3 min, out Vector3 max);
+                    Vector3 at = ps.transform.position;
+                    Vector3 near = new Vector3(Mathf.Clamp(at.x, min.x, max.x), Mathf.Clamp(at.y, min.y, max.y), Mathf.Clamp(at.z, min.z, max.z));
+                    if ((near - at).magnitude <= ps.reach)
+                        foreach (Component comp in ps.gameObject.components.OfType<MonoBehaviour>().ToList()) Engine.Send(comp, "OnParticleCollision", c.gameObject);
+                }
         }
 
         static void SendAll(Collider c, string message, object arg)
@@ -333,6 +342,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
+        /// <summary>How far its particles fly, set by the scene; while it plays they hit the colliders within that distance (0: none).</summary>
+        public float reach;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }

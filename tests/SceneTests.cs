@@ -15,19 +15,23 @@ public class SceneTests
             play.Adopt().Do("click Panel_bot launch_bathroom", "wait 2");
             Assert.Equal("bathroom", Application.loadedLevelName);
             BathroomScript bath = Object.FindObjectOfType<BathroomScript>();
-            while (SoapScript.count < 90) play.Do("drag soap kitten");
-            Assert.Equal(0.1f, bath.progressBarScript.value, 3);
-            Assert.Equal(1, PlayerPrefs.GetInt("valided_task_1"));
-
             WaterParticlesScript water = Object.FindObjectOfType<WaterParticlesScript>();
-            while (SoapScript.count > 21) play.Do("drag shower soap_mark");
-            Assert.Equal(69, water.count);
-            play.Do("drag shower soap_mark", "wait 0.1");
-            Assert.Equal(1, PlayerPrefs.GetInt("shine0"));
-            Assert.False(water.kitten_animator.GetBool("shake"));
-            Assert.Equal(0, PlayerPrefs.GetInt("hf_3"));
+            while (SoapScript.count < 30) play.Do("drag soap kitten");
             while (SoapScript.count > 0) play.Do("drag shower soap_mark");
             play.Do("wait 0.1");
+            Assert.Equal(30, water.count);
+            Assert.Equal(0, PlayerPrefs.GetInt("shine0"));
+            Assert.False(water.kitten_animator.GetBool("shake"));
+
+            while (SoapScript.count < 60) play.Do("drag soap kitten");
+            Assert.Equal(0.1f, bath.progressBarScript.value, 3);
+            Assert.Equal(1, PlayerPrefs.GetInt("valided_task_1"));
+            int fur = water.kittenStats.my_fur;
+            while (SoapScript.count > 0) play.Do("drag shower soap_mark");
+            play.Do("wait 0.1");
+            Assert.Equal(90, water.count);
+            Assert.True(water.kittenStats.my_fur > fur);
+            Assert.Equal(1, PlayerPrefs.GetInt("shine0"));
             Assert.True(water.kitten_animator.GetBool("shake"));
             Assert.Equal(1, PlayerPrefs.GetInt("hf_3"));
 
