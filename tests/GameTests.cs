@@ -4,8 +4,6 @@ using Pose = KittenControllerScript.state;
 
 public class GameTests
 {
-    static string Text(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
-
     [Fact]
     public void Kibble_flicked_into_the_bowl_scores_stars_and_the_round_ends_with_the_kitten_eating()
     {
@@ -16,7 +14,7 @@ public class GameTests
             Assert.Equal(3, play.Settings.nbr_food);
             Assert.Equal(Pose.look_eat, GameSettingsScript.first_kitten.curr_state);
             for (int i = 0; i < 3; i++) play.Do("drag kibble bowl", "wait 1.5");
-            Assert.Equal("3/12", Text("FoodGameScript.labelCroquetteScore"));
+            Assert.Equal("3/12", Play.Text("FoodGameScript.labelCroquetteScore"));
             Assert.Equal(1, play.Settings.star);
             Assert.Equal(1, PlayerPrefs.GetInt("valided_task_1"));
 
@@ -24,7 +22,7 @@ public class GameTests
             play.Settings.emerald = 1;
             for (int i = 0; i < 9; i++) play.Do("drag kibble bowl", "wait 1");
             play.Do("wait 2.5", "click MiniGames Buy_croquette", "wait 0.5");
-            Assert.True(GameObject.Find("Panel_InApp").transform.localScale.x > 0);
+            Assert.True(Play.Open("Panel_InApp"));
             bool ate = false;
             for (int i = 0; i < 40 && !ate; i++) ate = play.Do("wait 0.25") != null && GameSettingsScript.first_kitten.curr_state == Pose.eat;
             Assert.True(ate);
@@ -33,7 +31,7 @@ public class GameTests
 
             play.Settings.nbr_food = 0;
             play.Do("click Panel_bot ask_pet_eat");
-            Assert.Equal(LanguageScript.get_string(27), Text("PanelBotScript.labelEmpty"));
+            Assert.Equal(LanguageScript.get_string(27), Play.Text("PanelBotScript.labelEmpty"));
         }
     }
 
@@ -94,7 +92,7 @@ public class GameTests
         using (Play play = new Play())
         {
             play.Adopt().Do("tap kitten", "wait 1", "click Panel_bot ask_pet_mirror", "wait 0.5");
-            Assert.Equal("Day 10", Text("PanelLockScript.label_day"));
+            Assert.Equal("Day 10", Play.Text("PanelLockScript.label_day"));
             play.Host.Quit();
             PlayerPrefs.SetInt("nbr_day", 10);
             PlayerPrefs.Save();
@@ -126,13 +124,13 @@ public class GameTests
         for (int knocked = 0, step = 0; knocked < targets && step < 600; step++)
         {
             GameObject target = Host.Find("quille");
-            string gold = Text("LaserGameScript.label_gold");
+            string gold = Play.Text("LaserGameScript.label_gold");
             if (target == null) { Lure(play, step / 10 % 2 == 0 ? -3f : 9f, 3f); continue; }
             Vector3 beyond = target.transform.position - kitten.position;
             beyond.y = 0;
             beyond = target.transform.position + beyond.normalized * 1.5f;
             Lure(play, beyond.x, beyond.z);
-            if (Text("LaserGameScript.label_gold") != gold) knocked++;
+            if (Play.Text("LaserGameScript.label_gold") != gold) knocked++;
         }
     }
 
@@ -146,7 +144,7 @@ public class GameTests
             Assert.Equal(2, play.Settings.nbr_laser);
             Assert.Equal(KittenControllerScript.state.play_laser, GameSettingsScript.first_kitten.curr_state);
             Chase(play, 3);
-            Assert.Equal("3", Text("LaserGameScript.label_gold"));
+            Assert.Equal("3", Play.Text("LaserGameScript.label_gold"));
             Assert.Equal(0.12f, GameObject.Find("LaserGameScript.all_slider2").GetComponent<UISlider>().value, 3);
 
             play.Do("click Laser_game button_back", "wait 1");
@@ -199,7 +197,7 @@ public class GameTests
             play.Settings.emerald = 1;
             play.Do("wait 0.6");
             play.Do("click Laser_game Buy_croquette", "wait 2");
-            Assert.True(GameObject.Find("Panel_InApp").transform.localScale.x > 0);
+            Assert.True(Play.Open("Panel_InApp"));
             Assert.True(GameObject.Find("Panel_bot"));
             Assert.Equal(0, PlayerPrefs.GetInt("hf_0"));
         }
@@ -228,22 +226,22 @@ public class GameTests
             Assert.Equal(2, play.Settings.nbr_wool);
             Throw(play);
             Throw(play);
-            Assert.Equal("2/60", Text("WoolGameScript.level_wool"));
-            Assert.Equal("1", Text("WoolGameScript.label_nbr_gold"));
-            Assert.Equal("3/3", Text("WoolGameScript.label_nbr_wool"));
+            Assert.Equal("2/60", Play.Text("WoolGameScript.level_wool"));
+            Assert.Equal("1", Play.Text("WoolGameScript.label_nbr_gold"));
+            Assert.Equal("3/3", Play.Text("WoolGameScript.label_nbr_wool"));
             Assert.Equal(0.1f, GameObject.Find("WoolGameScript.all_slider2").GetComponent<UISlider>().value, 3);
 
             for (int i = 0; i < 6; i++) Throw(play);
             play.Do("wait 5");
-            Assert.Equal("0/3", Text("WoolGameScript.label_nbr_wool"));
+            Assert.Equal("0/3", Play.Text("WoolGameScript.label_nbr_wool"));
             Assert.True(GameObject.Find("WoolGameScript.panel_timer"));
             play.Do("click Wool_game buy_wool", "wait 0.5");
             Assert.Equal(8, play.Settings.emerald);
-            Assert.Equal("2/2", Text("WoolGameScript.label_nbr_wool"));
+            Assert.Equal("2/2", Play.Text("WoolGameScript.label_nbr_wool"));
             Throw(play);
-            Assert.Equal("4/60", Text("WoolGameScript.level_wool"));
+            Assert.Equal("4/60", Play.Text("WoolGameScript.level_wool"));
             Assert.Equal(0, play.Settings.star);
-            while (Text("WoolGameScript.level_wool") == "4/60") Throw(play);
+            while (Play.Text("WoolGameScript.level_wool") == "4/60") Throw(play);
             Assert.Equal(1, play.Settings.star);
             Assert.Equal(1, PlayerPrefs.GetInt("valided_task_1"));
 
@@ -266,7 +264,7 @@ public class GameTests
             play.Do("wait 4");
             play.Settings.emerald = 1;
             play.Do("click Wool_game buy_wool", "wait 4");
-            Assert.True(GameObject.Find("Panel_InApp").transform.localScale.x > 0);
+            Assert.True(Play.Open("Panel_InApp"));
             Assert.True(GameObject.Find("Panel_bot"));
             play.Do("wait 3");
             Assert.True(stats.my_mood > mood);

@@ -7,8 +7,6 @@ using Xunit;
 
 public class MoneyTests
 {
-    static bool Open(string panel) { return GameObject.Find(panel).transform.localScale.x > 0; }
-
     [Fact]
     public void A_gold_bundle_trades_emeralds_for_gold_and_too_few_emeralds_open_the_store()
     {
@@ -19,12 +17,12 @@ public class MoneyTests
             play.Do("click Panel_golds Toggle_panel", "click Panel_golds buy_500");
             Assert.Equal(5, play.Settings.emerald);
             Assert.Equal(gold + 500, play.Settings.gold);
-            Assert.Equal((gold + 500) + "", GameObject.Find("label_gold").GetComponent<UILabel>().text);
+            Assert.Equal((gold + 500) + "", Play.Text("label_gold"));
 
             play.Do("click Panel_golds buy_500", "wait 0.5");
             Assert.Equal(5, play.Settings.emerald);
-            Assert.True(Open("Panel_InApp"));
-            Assert.False(Open("Panel_golds"));
+            Assert.True(Play.Open("Panel_InApp"));
+            Assert.False(Play.Open("Panel_golds"));
         }
     }
 
@@ -76,7 +74,7 @@ public class MoneyTests
         using (Play play = new Play())
         {
             int emerald = play.Adopt().Do("tap video_screen", "wait 0.5").Settings.emerald;
-            Assert.True(Open("Panel_video"));
+            Assert.True(Play.Open("Panel_video"));
             foreach (ShowResult result in new[] { ShowResult.Skipped, ShowResult.Failed, ShowResult.Finished })
             {
                 Advertisement.Ready["rewardedVideo"] = result;

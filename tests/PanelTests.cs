@@ -13,7 +13,7 @@ public class PanelTests
             play.Adopt();
             play.Host.Quit();
             PlayerPrefs.SetInt("sleep0", 1);
-            PlayerPrefs.SetInt("startSleep0", (int)(DateTime.UtcNow - new DateTime(2000, 1, 1, 8, 0, 0, DateTimeKind.Utc)).TotalSeconds);
+            PlayerPrefs.SetInt("startSleep0", Play.SecondsSince2000());
             PlayerPrefs.Save();
             play.Restart().Do("wait 0.5", "click Panel_potion Use_wake_up", "wait 0.5");
             KittenStatsScript stats = GameSettingsScript.first_kitten.GetComponent<KittenStatsScript>();
@@ -34,7 +34,7 @@ public class PanelTests
 
             play.Do("click Panel_potion Use_full_stats", "wait 0.5");
             Assert.Equal(1, play.Settings.emerald);
-            Assert.True(GameObject.Find("Panel_InApp").transform.localScale.x > 0);
+            Assert.True(Play.Open("Panel_InApp"));
 
             play.Host.Quit();
             PlayerPrefs.SetInt("potion_1hour", KittenStatsScript.ConvertToUnixTimestamp(DateTime.Now) - 3601);
@@ -106,7 +106,6 @@ public class PanelTests
         }
     }
 
-    static bool Open(string panel) { return GameObject.Find(panel).transform.localScale.x > 0; }
 
     [Fact]
     public void One_panel_is_open_at_a_time_and_escape_asks_before_the_game_quits()
@@ -114,26 +113,25 @@ public class PanelTests
         using (Play play = new Play())
         {
             play.Adopt().Do("click Panel_settings Toggle", "wait 0.5", "click Panel_achievements Toggle_panel", "wait 0.5");
-            Assert.True(Open("Panel_achievements"));
-            Assert.False(Open("Panel_settings"));
+            Assert.True(Play.Open("Panel_achievements"));
+            Assert.False(Play.Open("Panel_settings"));
             play.Do("click Panel_achievements Toggle_panel", "wait 0.5");
-            Assert.False(Open("Panel_achievements"));
+            Assert.False(Play.Open("Panel_achievements"));
 
             play.Do("click Panel_no_money toggle_inapp", "wait 0.5");
-            Assert.True(Open("Panel_no_money") && Open("Panel_InApp"));
+            Assert.True(Play.Open("Panel_no_money") && Play.Open("Panel_InApp"));
             play.Do("click Panel_screen close_panel");
             Assert.Null(GameObject.Find("Panel_screen"));
 
             play.Do("key Escape", "wait 0.5");
-            Assert.True(Open("Panel_quit"));
+            Assert.True(Play.Open("Panel_quit"));
             play.Do("click Panel_quit close_panel", "wait 0.5");
-            Assert.False(Open("Panel_quit"));
+            Assert.False(Play.Open("Panel_quit"));
             play.Do("key Escape", "wait 0.5", "click Panel_quit close_GAME");
             Assert.True(Application.quit);
         }
     }
 
-    static string Text(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
 
     [Fact]
     public void The_counters_and_the_items_at_home_follow_the_saved_state_and_each_change_across_scene_loads()
@@ -154,13 +152,13 @@ public class PanelTests
 
             play.Settings.gold = 77;
             play.Settings.star = 4;
-            Assert.Equal("77", Text("label_gold"));
-            Assert.Equal("4", Text("label_star"));
+            Assert.Equal("77", Play.Text("label_gold"));
+            Assert.Equal("4", Play.Text("label_star"));
             play.Do("load level", "wait 0.5");
-            Assert.Equal("77", Text("label_gold"));
+            Assert.Equal("77", Play.Text("label_gold"));
             Assert.Equal("4", UnityEngine.Object.FindObjectOfType<PanelBotScript>().count_stars.label.text);
             play.Settings.emerald = 3;
-            Assert.Equal("3", Text("label_emerald"));
+            Assert.Equal("3", Play.Text("label_emerald"));
         }
     }
 }

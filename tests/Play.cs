@@ -41,6 +41,14 @@ public sealed class Play : IDisposable
         return this;
     }
 
+    /// <summary>Now, in the seconds since 2000-01-01 08:00 UTC that the game saves its sleep times in.</summary>
+    public static int SecondsSince2000() { return (int)(DateTime.UtcNow - new DateTime(2000, 1, 1, 8, 0, 0, DateTimeKind.Utc)).TotalSeconds; }
+
+    /// <summary>Whether a panel is open: its scale is above zero.</summary>
+    public static bool Open(string panel) { return GameObject.Find(panel).transform.localScale.x > 0; }
+
+    public static string Text(string label) { return GameObject.Find(label).GetComponent<UILabel>().text; }
+
     public GameSettingsScript Settings { get { return GameObject.Find("_GameSettings").GetComponent<GameSettingsScript>(); } }
 
     /// <summary>Saved state of an earlier play that has two kittens, past the adoption screen.</summary>

@@ -46,7 +46,7 @@ public class SceneTests
         using (Play play = new Play())
         {
             PlayerPrefs.SetInt("sleep1", 1);
-            PlayerPrefs.SetInt("startSleep1", (int)(System.DateTime.UtcNow - new System.DateTime(2000, 1, 1, 8, 0, 0, System.DateTimeKind.Utc)).TotalSeconds);
+            PlayerPrefs.SetInt("startSleep1", Play.SecondsSince2000());
             play.TwoKittens().Start().Do("click Panel_bot launch_bathroom", "wait 2");
             BathroomPanelTopScript tabs = Object.FindObjectOfType<BathroomPanelTopScript>();
             Assert.Equal("icon_sleep", tabs.sprite_side[1].spriteName);
@@ -81,7 +81,7 @@ public class SceneTests
         {
             play.Adopt().Host.Quit();
             PlayerPrefs.SetInt("sleep0", 1);
-            PlayerPrefs.SetInt("startSleep0", (int)(System.DateTime.UtcNow - new System.DateTime(2000, 1, 1, 8, 0, 0, System.DateTimeKind.Utc)).TotalSeconds);
+            PlayerPrefs.SetInt("startSleep0", Play.SecondsSince2000());
             play.Restart().Do("tap kitten", "wait 0.5", "click Panel_sleep dream", "wait 2");
             Assert.Equal("jump_snow", Application.loadedLevelName);
 
@@ -104,7 +104,7 @@ public class SceneTests
 
             play.Settings.emerald = 1;
             play.Do("click kitten reset_game", "wait 0.5");
-            Assert.True(GameObject.Find("Panel_InApp").transform.localScale.x > 0);
+            Assert.True(Play.Open("Panel_InApp"));
             play.Do("key Escape", "wait 2");
             Assert.Equal("level", Application.loadedLevelName);
         }
@@ -165,7 +165,7 @@ public class SceneTests
             play.Do("click Panel_wheel Buy", "click Panel_wheel Buy", "wait 0.5");
             Assert.Equal(54, play.Settings.star);
             Assert.Equal(0, play.Settings.emerald);
-            Assert.True(GameObject.Find("Panel_InApp").transform.localScale.x > 0);
+            Assert.True(Play.Open("Panel_InApp"));
             play.Do("click Panel_wheel go_back_home", "wait 2");
             Assert.Equal("level", Application.loadedLevelName);
         }
@@ -194,7 +194,7 @@ public class SceneTests
             Assert.Equal(1, PlayerPrefs.GetInt("valided_task_1"));
             play.Do("click Panel_shop select_item 17 false", "click Panel_shop buy_item", "wait 0.5");
             Assert.Equal(50, play.Settings.gold);
-            Assert.True(GameObject.Find("Panel_InApp").transform.localScale.x > 0);
+            Assert.True(Play.Open("Panel_InApp"));
 
             play.Do("click Panel_shop active_wool", "click Panel_shop select_item 13 true", "click Panel_shop buy_item");
             Assert.Equal(10, play.Settings.emerald);
@@ -229,7 +229,7 @@ public class SceneTests
             Assert.Equal(LanguageScript.get_string(0) + " 2", shop.day_locked.text);
             play.Do("click Panel_shop Buy false", "click Panel_shop Buy_unlock", "wait 0.5");
             Assert.Equal("17", shop.priceUnlock.text);
-            Assert.True(GameObject.Find("Panel_InApp").transform.localScale.x > 0);
+            Assert.True(Play.Open("Panel_InApp"));
             play.Settings.emerald = 20;
             play.Do("click Panel_shop Buy_unlock");
             Assert.Equal(3, play.Settings.emerald);
@@ -237,7 +237,7 @@ public class SceneTests
 
             play.Do("click Panel_shop Select_second_kitten", "click Panel_shop Buy false", "wait 0.5");
             Assert.Equal(-1, PlayerPrefs.GetInt("second_kitten_helmet", -1));
-            Assert.True(GameObject.Find("Panel_golds").transform.localScale.x > 0);
+            Assert.True(Play.Open("Panel_golds"));
             play.Do("click Panel_shop Select_first_kitten", "click Panel_shop Previous_item");
             Assert.Equal(0, PlayerPrefs.GetInt("first_kitten_helmet"));
 

@@ -45,7 +45,7 @@ public class SettingsTests
             s.emerald = 42;
             s.star = 7;
             Assert.Equal(0, s.gold);
-            Assert.Equal("42", GameObject.Find("label_emerald").GetComponent<UILabel>().text);
+            Assert.Equal("42", Play.Text("label_emerald"));
 
             play.Restart();
             Assert.Equal(new[] { 0, 42, 7 }, new[] { play.Settings.gold, play.Settings.emerald, play.Settings.star });
@@ -70,7 +70,7 @@ public class SettingsTests
             Assert.Equal(emerald + 100, play.Settings.emerald);
             play.Do("type PanelSettingsScript.label_promo promocodetwo", "click Panel_settings Check_promo_code");
             Assert.Equal(gold + 101000, play.Settings.gold);
-            Assert.Equal("", GameObject.Find("PanelSettingsScript.label_promo").GetComponent<UILabel>().text);
+            Assert.Equal("", Play.Text("PanelSettingsScript.label_promo"));
 
             play.Do("click Panel_settings Rate", "click Panel_settings ShareDailyKitten");
             Assert.Contains("URL market://details?id=com.zenvatragames.dailykitten", play.Output.ToString());

@@ -1,12 +1,9 @@
-using System;
 using UnityEngine;
 using Xunit;
 using Pose = KittenControllerScript.state;
 
 public class SleepTests
 {
-    static int SecondsSince2000() { return (int)(DateTime.UtcNow - new DateTime(2000, 1, 1, 8, 0, 0, DateTimeKind.Utc)).TotalSeconds; }
-
     [Fact]
     public void A_kitten_sent_to_bed_sleeps_ninety_minutes_then_wakes_into_a_new_day()
     {
@@ -15,27 +12,27 @@ public class SleepTests
             play.Adopt().Do("tap kitten", "wait 0.5", "click Panel_bot ask_pet_sleep", "wait 12");
             Assert.Equal(Pose.sleep, GameSettingsScript.first_kitten.curr_state);
             play.Do("tap kitten", "wait 0.5");
-            Assert.True(GameObject.Find("Panel_sleep").transform.localScale.x > 0);
-            Assert.Matches(@"^1:(29|30):\d\d$", GameObject.Find("PanelSleepScript.label_time").GetComponent<UILabel>().text);
+            Assert.True(Play.Open("Panel_sleep"));
+            Assert.Matches(@"^1:(29|30):\d\d$", Play.Text("PanelSleepScript.label_time"));
 
             play.Host.Quit();
-            PlayerPrefs.SetInt("startSleep0", SecondsSince2000() - 5000);
+            PlayerPrefs.SetInt("startSleep0", Play.SecondsSince2000() - 5000);
             PlayerPrefs.Save();
             play.Restart().Do("wait 1");
             Assert.Equal(Pose.sleep, GameSettingsScript.first_kitten.curr_state);
-            Assert.Equal("2", GameObject.Find("NotifDreamScript.label").GetComponent<UILabel>().text);
+            Assert.Equal("2", Play.Text("NotifDreamScript.label"));
 
             play.Host.Quit();
-            PlayerPrefs.SetInt("startSleep0", SecondsSince2000() - 5401);
+            PlayerPrefs.SetInt("startSleep0", Play.SecondsSince2000() - 5401);
             PlayerPrefs.SetInt("nbr_day", 9);
             PlayerPrefs.Save();
             int gold = play.Restart().Settings.gold;
             play.Do("wait 6");
             Assert.NotEqual(Pose.sleep, GameSettingsScript.first_kitten.curr_state);
             Assert.Equal(10, PlayerPrefs.GetInt("nbr_day"));
-            Assert.Equal("Day 10", GameObject.Find("PanelDayScript.label_top").GetComponent<UILabel>().text);
+            Assert.Equal("Day 10", Play.Text("PanelDayScript.label_top"));
             Assert.Equal(gold + 200, play.Settings.gold);
-            Assert.True(GameObject.Find("Panel_new_day").transform.localScale.x > 0);
+            Assert.True(Play.Open("Panel_new_day"));
             Assert.Equal(1, PlayerPrefs.GetInt("hf_" + (int)HFScript.list_hf.day));
             Assert.Equal(Color.white, GameObject.Find("button_mirror").GetComponent<ButtonActivateScript>().black_button.color);
         }

@@ -18,7 +18,7 @@ public class StartTests
             Assert.Equal(1, play.Settings.kitten_count);
             Assert.Null(GameObject.Find("kitten_tuto_002"));
             Assert.True(GameObject.Find("TutorialScript.myBubble"));
-            Assert.Equal(LanguageScript.get_string(1), GameObject.Find("TutorialScript.label_bubble").GetComponent<UILabel>().text);
+            Assert.Equal(LanguageScript.get_string(1), Play.Text("TutorialScript.label_bubble"));
 
             play.Restart();
             Assert.True(GameSettingsScript.first_kitten);

@@ -18,7 +18,7 @@ public class TaskTests
             play.Adopt().Do("load level", "wait 1");
             Assert.Equal(Text(Task.pet_cat), Note(1).description.text);
             Assert.Equal(Text(Task.buy_laser), Note(2).description.text);
-            Assert.Equal("1", GameObject.Find("notif_label").GetComponent<UILabel>().text);
+            Assert.Equal("1", Play.Text("notif_label"));
             Assert.True(Note(1).button.activeSelf);
             Assert.False(Note(2).button.activeSelf);
             Assert.True(GameObject.Find("arrow_show_task"));
