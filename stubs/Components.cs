@@ -238,7 +238,7 @@ namespace UnityEngine
                     Vector3 at = ps.transform.position;
                     Vector3 near = new Vector3(Mathf.Clamp(at.x, min.x, max.x), Mathf.Clamp(at.y, min.y, max.y), Mathf.Clamp(at.z, min.z, max.z));
                     if ((near - at).magnitude <= ps.reach)
-                        foreach (Component comp in ps.gameObject.components.OfType<MonoBehaviour>().ToList()) Engine.Send(comp, "OnParticleCollision", c.gameObject);
+                        ps.gameObject.SendMessage("OnParticleCollision", c.gameObject);
                 }
         }
 
