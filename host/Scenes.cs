@@ -283,6 +283,7 @@ public static class Scenes
         {
             p.tweenScale = Panel("Panel_info", uiRoot).GetComponent<TweenScale>();
             p.color_state = new[] { Color.green, Color.yellow, new Color(1f, 0.5f, 0f), Color.red };
+            p.buttonScale = Go("button_info", progress).Add<TweenScale>(t => { t.enabled = false; t.style = UITweener.Style.PingPong; t.from = Vector3.one; t.to = Vector3.one * 1.2f; });
         });
         Go("laser", null, new Vector3(4f, -0.95f, 0f), false).Add<LaserScript>();
         Go("table", null, new Vector3(12.6f, 2.5f, -11.6f)).Box(new Vector3(6f, 0.4f, 3f), 8);

@@ -1509,6 +1509,8 @@ public class KittenControllerScript : MonoBehaviour
         can_change_state = false;
         yield return new WaitForSeconds(timer);
         bool link_action = false;
+        tmp_action = Random.Range(0, 100);
+        action_in_action = Random.Range(0, 100);
         moveDirection = Vector3.zero;
         if(on_cam && settings.kitten_count == 1)
         {

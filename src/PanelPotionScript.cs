@@ -105,7 +105,7 @@ public class PanelPotionScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// Ends the effect after 3600 seconds; checked only at Start, so it can last longer within one
+    /// Keeps the effect within 3600 seconds of the purchase and ends it after; checked only at Start, so it can last longer within one
     /// session.
     /// </summary>
     private void Check_time_no_sleep()
@@ -118,6 +118,10 @@ public class PanelPotionScript : MonoBehaviour {
             // Do not re test after that time
             PlayerPrefs.SetInt("potion_1hour", -1);
             save_time = -1;
+        }
+        else
+        {
+            KittenStatsScript.no_sleep = true;
         }
     }
 

@@ -301,10 +301,12 @@ namespace UnityEngine
     }
 
     /// <summary>Bool parameters and a current state: a bool set true makes its state current, set false
-    /// goes back to "idle"; a state played by name goes back to "idle" after its clip length.</summary>
+    /// goes back to "idle"; a state played by name goes back after its clip length to the state of the
+    /// last bool still set true, else to "idle".</summary>
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        /// <summary>The bools set true, the last set last.</summary>
+        readonly List<string> bools = new List<string>();
         public Dictionary<string, float> clipLengths = new Dictionary<string, float>();
         string state = "idle";
         float playedAt = -1f;
@@ -317,16 +319,17 @@ namespace UnityEngine
                 if (playedAt >= 0f && !GetBool(state))
                 {
                     float length = clipLengths.TryGetValue(state, out float l) ? l : 1f;
-                    if (Time.time - playedAt >= length) { state = "idle"; playedAt = -1f; }
+                    if (Time.time - playedAt >= length) { state = bools.LastOrDefault() ?? "idle"; playedAt = -1f; }
                 }
                 return state;
             }
         }
 
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
+        public bool GetBool(string name) { return bools.Contains(name); }
         public void SetBool(string name, bool value)
         {
-            bools[name] = value;
+            bools.Remove(name);
+            if (value) bools.Add(name);
             if (value) { state = name; playedAt = -1f; }
             else if (Current == name) { state = "idle"; playedAt = -1f; }
         }

@@ -29,9 +29,11 @@ public class UISlider : MonoBehaviour
 public class UIButton : MonoBehaviour { }
 
 /// <summary>Moves its factor from 0 (from) to 1 (to) over duration seconds in the direction last played,
-/// writes the value each frame, and disables itself at the end.</summary>
+/// writes the value each frame, and disables itself at the end, or in the ping-pong style turns back.</summary>
 public abstract class UITweener : MonoBehaviour
 {
+    public enum Style { Once, PingPong }
+    public Style style = Style.Once;
     public float duration = 0.3f;
     protected float factor;
     float direction = 1f;
@@ -57,7 +59,11 @@ public abstract class UITweener : MonoBehaviour
     {
         factor = Mathf.Clamp01(factor + direction * Time.deltaTime / Mathf.Max(duration, 1e-4f));
         Apply();
-        if ((direction > 0f && factor >= 1f) || (direction < 0f && factor <= 0f)) enabled = false;
+        if ((direction > 0f && factor >= 1f) || (direction < 0f && factor <= 0f))
+        {
+            if (style == Style.PingPong) direction = -direction;
+            else enabled = false;
+        }
     }
 
     protected abstract void Apply();

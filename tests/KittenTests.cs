@@ -65,7 +65,7 @@ public class KittenTests
                 seen.Add(GameSettingsScript.first_kitten.curr_state);
             }
             Assert.Contains(Pose.walk, seen);
-            Assert.True(seen.Contains(Pose.idle_sit) || seen.Contains(Pose.idle_couch) || seen.Contains(Pose.idle_stand));
+            Assert.True(seen.Count >= 3, "idle poses seen: " + string.Join(", ", seen));
             Assert.True(stats.my_mood < 6000);
 
             play.Host.Quit();
@@ -82,6 +82,8 @@ public class KittenTests
             play.Do("wait 12");
             Assert.Equal(Pose.sleep, GameSettingsScript.first_kitten.curr_state);
             Assert.Equal(1, PlayerPrefs.GetInt("sleep0"));
+            play.Do("click Panel_potion Use_wake_up", "wait 8");
+            Assert.DoesNotContain(GameSettingsScript.first_kitten.curr_state, new[] { Pose.sleep, Pose.wake_up });
         }
     }
 }

@@ -35,6 +35,8 @@ public class PanelTests
             play.Do("click Panel_potion Use_full_stats", "wait 0.5");
             Assert.Equal(1, play.Settings.emerald);
             Assert.True(Play.Open("Panel_InApp"));
+            play.Restart();
+            Assert.True(KittenStatsScript.no_sleep);
 
             play.Host.Quit();
             PlayerPrefs.SetInt("potion_1hour", KittenStatsScript.ConvertToUnixTimestamp(DateTime.Now) - 3601);
@@ -59,6 +61,10 @@ public class PanelTests
             Assert.Equal(new[] { 0.8f, 0.6f, 0.4f, 0.2f, 0.9f }, Array.ConvertAll(info.all_slider, s => (float)Math.Round(s.value, 2))[..5]);
             Assert.Equal(Color.yellow, info.spriteCatInfo.color);
             Assert.Equal(0.8f, info.buttonScale.duration);
+            play.Do("wait 1.2");
+            float pulse = info.buttonScale.transform.localScale.x;
+            play.Do("wait 0.4");
+            Assert.NotEqual(pulse, info.buttonScale.transform.localScale.x);
             Assert.True(info.fieldgo.activeSelf);
 
             info.labelFieldSecond.text = "Mimi";

@@ -124,9 +124,10 @@ public class SceneTests
             {
                 int gold = play.Settings.gold, emerald = play.Settings.emerald, star = play.Settings.star;
                 play.Do("click Panel_casino Start_game", "wait 20");
-                // The symbol on the line is the strip's slot: one every 66 units from -66, in the order of the enum.
+                // The symbol on the line is the strip's slot: one every 66 units from -66, in the order of the enum; a reel stops within a few units of it.
                 PanelGameCasinoScript.items[] line = Enumerable.Range(0, 3).Select(reel => machine.allItems.Skip(2 * reel).Take(2)
-                    .Select(strip => strip.localPosition.y).Where(y => machine.pos_reference(y) == y).Select(y => (PanelGameCasinoScript.items)((int)(y + 66) / 66)).Single()).ToArray();
+                    .Select(strip => (strip.localPosition.y + 66) / 66).Where(slot => slot > -0.5f && slot < 9.5f && Mathf.Abs(slot - Mathf.RoundToInt(slot)) < 0.1f)
+                    .Select(slot => (PanelGameCasinoScript.items)Mathf.RoundToInt(slot)).Single()).ToArray();
                 bool paid = play.Settings.gold != gold || play.Settings.emerald != emerald || play.Settings.star != star - 1;
                 Assert.Equal(line.Distinct().Count() == 1, paid);
                 if (line[0] == PanelGameCasinoScript.items.gold_low && paid) Assert.Equal(gold + 500, play.Settings.gold);

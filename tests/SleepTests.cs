@@ -9,7 +9,9 @@ public class SleepTests
     {
         using (Play play = new Play())
         {
-            play.Adopt().Do("tap kitten", "wait 0.5", "click Panel_bot ask_pet_sleep", "wait 12");
+            play.Adopt().Do("tap kitten", "wait 0.5", "click Panel_bot ask_pet_sleep");
+            GameSettingsScript.first_kitten.can_fall = true; // a stumble on its trot to bed
+            play.Do("wait 12");
             Assert.Equal(Pose.sleep, GameSettingsScript.first_kitten.curr_state);
             play.Do("tap kitten", "wait 0.5");
             Assert.True(Play.Open("Panel_sleep"));
