@@ -84,6 +84,15 @@ public class Host
         return Camera.main.WorldToScreenPoint(world);
     }
 
+    /// <summary>Where a touch lands on the screen: a point of the world "x,y,z", else the active object of that name.</summary>
+    static Vector3 Touched(string target)
+    {
+        string[] xyz = target.Trim('(', ')').Split(',');
+        if (xyz.Length == 3 && xyz.All(v => float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out _)))
+            return Camera.main.WorldToScreenPoint(new Vector3(Number(xyz[0]), Number(xyz[1]), Number(xyz[2])));
+        return ScreenPoint(Need(target));
+    }
+
     /// <summary>Runs one command line; returns false on quit.</summary>
     public bool Run(string line)
     {
@@ -94,9 +103,9 @@ public class Host
             switch (w[0])
             {
                 case "click": Click(Need(w[1]), w[2], w.Skip(3).ToArray()); break;
-                case "tap": Press(ScreenPoint(Need(string.Join(" ", w.Skip(1)))), 0f); break;
-                case "hold": Press(ScreenPoint(Need(w[1])), Number(w[2])); break;
-                case "drag": Drag(ScreenPoint(Need(w[1])), ScreenPoint(Need(w[2]))); break;
+                case "tap": Press(Touched(string.Join(" ", w.Skip(1))), 0f); break;
+                case "hold": Press(Touched(w[1]), Number(w[2])); break;
+                case "drag": Drag(Touched(w[1]), Touched(w[2])); break;
                 case "swipe": Swipe(w[1]); break;
                 case "pinch": Pinch(w[1] == "in"); break;
                 case "key": Key(w[1], w.Length > 2 ? Number(w[2]) : 0f); break;

@@ -37,6 +37,14 @@ public class LevelWoolScript : MonoBehaviour
     {
         tin_left--;
         woolGame.Add_tin_can_down();
+    }
+
+    /// <summary>
+    /// The next level comes a frame after the last can reported, once that can has hidden itself,
+    /// so a level drawn again stands all its cans.
+    /// </summary>
+    void Update()
+    {
         if (tin_left == 0)
         {
             gameObject.SetActive(false);

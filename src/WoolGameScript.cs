@@ -218,10 +218,11 @@ public class WoolGameScript : MonoBehaviour {
 				level_wool.text = (level_game+1) + "/60";
 				tweenAlphaLevel.ResetToBeginning ();
 				tweenAlphaLevel.PlayForward ();
+				int level_shown = level_game;
 				if (level_game >= all_level.Length) {
-						level_game = Random.Range (0, all_level.Length);
+						level_shown = Random.Range (0, all_level.Length);
 				}
-				all_level[level_game].SetActive (true);
+				all_level[level_shown].SetActive (true);
 				
 				// At +0.2 per level, the single star comes on the 5th cleared level.
 				if (game_level == 0) {

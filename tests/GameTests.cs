@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using Pose = KittenControllerScript.state;
@@ -109,27 +111,30 @@ public class GameTests
     }
 
     /// <summary>A point of the floor for a touch.</summary>
-    static string Spot(float x, float z)
-    {
-        (GameObject.Find("spot") ?? new GameObject("spot")).transform.position = new Vector3(x, -1f, z);
-        return "spot";
-    }
+    static string Spot(float x, float z) { return FormattableString.Invariant($"{x},-1,{z}"); }
 
     static void Lure(Play play, float x, float z) { play.Do("tap " + Spot(x, z)); }
 
-    /// <summary>Leads the kitten through the standing laser targets with the dot always 1.5 beyond the next one.</summary>
+    /// <summary>Puts the dot on the far side of the room from the kitten, so it runs without catching it.</summary>
+    static void Away(Play play) { Lure(play, GameSettingsScript.first_kitten.transform.position.x < 3f ? 9f : -3f, 3f); }
+
+    /// <summary>Leads the kitten through the standing laser targets: the dot is put 1.5 beyond the next one, on the line from the kitten until it is near.</summary>
     static void Chase(Play play, int targets)
     {
         Transform kitten = GameSettingsScript.first_kitten.transform;
         for (int knocked = 0, step = 0; knocked < targets && step < 600; step++)
         {
-            GameObject target = Host.Find("quille");
+            GameObject target = Engine.All.FirstOrDefault(g => g.name == "quille(Clone)" && g.activeInHierarchy && g.GetComponent<Rigidbody>().velocity.sqrMagnitude < 0.01f);
             string gold = Play.Text("LaserGameScript.label_gold");
-            if (target == null) { Lure(play, step / 10 % 2 == 0 ? -3f : 9f, 3f); continue; }
-            Vector3 beyond = target.transform.position - kitten.position;
+            Vector3 beyond = target ? target.transform.position - kitten.position : Vector3.zero;
             beyond.y = 0;
-            beyond = target.transform.position + beyond.normalized * 1.5f;
-            Lure(play, beyond.x, beyond.z);
+            if (target == null) Away(play);
+            else if (beyond.magnitude < 1.2f) play.Do("wait 0.07");
+            else
+            {
+                beyond = target.transform.position + beyond.normalized * 1.5f;
+                Lure(play, beyond.x, beyond.z);
+            }
             if (Play.Text("LaserGameScript.label_gold") != gold) knocked++;
         }
     }
@@ -140,7 +145,7 @@ public class GameTests
         using (Play play = new Play())
         {
             PlayerPrefs.SetInt("nbr_laser", 3);
-            play.Adopt().Do("click Panel_bot launch_laser_game", "wait 1");
+            play.Adopt().Do("click Panel_bot launch_laser_game", "wait 1", "tap 2,-1,2", "wait 0.3");
             Assert.Equal(2, play.Settings.nbr_laser);
             Assert.Equal(KittenControllerScript.state.play_laser, GameSettingsScript.first_kitten.curr_state);
             Chase(play, 3);
@@ -161,9 +166,10 @@ public class GameTests
             PlayerPrefs.SetInt("nbr_laser", 3);
             play.Adopt().Do("click Panel_bot launch_laser_game");
             Chase(play, 3);
-            for (int i = 0; i < 30; i++) { Lure(play, i % 2 == 0 ? -3f : 9f, 3f); play.Do("wait 0.9"); }
+            for (int i = 0; i < 30; i++) { Away(play); play.Do("wait 0.9"); }
             Chase(play, 3);
-            play.Do("wait 2");
+            Away(play);
+            play.Do("wait 3");
             Assert.Equal(1, PlayerPrefs.GetInt("hf_0"));
             Assert.True(GameObject.Find("Panel_bot"));
 
@@ -182,6 +188,7 @@ public class GameTests
         using (Play play = new Play())
         {
             PlayerPrefs.SetInt("nbr_laser", 3);
+            PlayerPrefs.SetInt("task_1", (int)TaskScript.list_task.laser_1_star);
             play.Adopt().Do("click Panel_bot launch_laser_game", "wait 2");
             Chase(play, 3);
             play.Do("wait 28");
@@ -194,6 +201,8 @@ public class GameTests
 
             play.Do("wait 13");
             Chase(play, 3);
+            Assert.Equal(1, play.Settings.star);
+            Assert.Equal(1, PlayerPrefs.GetInt("valided_task_1"));
             play.Settings.emerald = 1;
             play.Do("wait 0.6");
             play.Do("click Laser_game Buy_croquette", "wait 2");
@@ -241,7 +250,13 @@ public class GameTests
             Throw(play);
             Assert.Equal("4/60", Play.Text("WoolGameScript.level_wool"));
             Assert.Equal(0, play.Settings.star);
-            while (Play.Text("WoolGameScript.level_wool") == "4/60") Throw(play);
+            // Past the scene's three levels one is drawn again, with all its cans standing, and the label counts on.
+            for (int i = 0; i < 12 && Play.Text("WoolGameScript.level_wool") == "4/60"; i++)
+            {
+                if (Play.Text("WoolGameScript.label_nbr_wool").StartsWith("0/")) play.Do("click Wool_game buy_wool", "wait 0.5");
+                Throw(play);
+            }
+            Assert.Equal("5/60", Play.Text("WoolGameScript.level_wool"));
             Assert.Equal(1, play.Settings.star);
             Assert.Equal(1, PlayerPrefs.GetInt("valided_task_1"));
 
