@@ -256,6 +256,8 @@ public static class Scenes
         screen.Add<PanelScreenScript>();
         GameObject video = Panel("Panel_video", uiRoot);
         video.Add<VungleScript>();
+        GameObject empty = Panel("Panel_empty", uiRoot);
+        Label("label_empty", empty);
         Go("video_screen", null, new Vector3(-3f, 1f, 9f)).Box(new Vector3(2f, 1.5f, 0.2f), 31);
         GameObject gold = Go("Panel_gold", uiRoot);
         gold.Add<PanelGoldScript>();
@@ -266,7 +268,7 @@ public static class Scenes
             e.prefab_gift = Prefab(Go("emerald_gift").Box(new Vector3(0.5f, 0.5f, 0.5f), 11));
             e.prefab_gift.Add<EmeraldGiftScript>();
         });
-        uiRoot.GetComponent<PanelManagerScript>().allTween = new[] { inApp, golds, noMoney, quit, Find("Panel_lock"), potion, sleep, newDay, settingsPanel, promo, hf, taskPanel, video }
+        uiRoot.GetComponent<PanelManagerScript>().allTween = new[] { inApp, golds, noMoney, quit, Find("Panel_lock"), potion, sleep, newDay, settingsPanel, promo, hf, taskPanel, video, empty }
             .Select(g => g.GetComponent<TweenScale>()).ToArray();
 
         // The active items shown in the room.
@@ -296,6 +298,8 @@ public static class Scenes
             p.tweenScalePanelInApp = inApp.GetComponent<TweenScale>();
             p.tweenScalePanelInAppGold = golds.GetComponent<TweenScale>();
             p.tweenPanelClose = quit.GetComponent<TweenScale>();
+            p.tweenScaleEmpty = empty.GetComponent<TweenScale>();
+            p.labelEmpty = Find("label_empty").GetComponent<UILabel>();
         });
 
         GameObject kibble = Prefab(Go("kibble", null, new Vector3(12.6f, 2.9f, -14.5f)).Box(new Vector3(0.2f, 0.2f, 0.2f), 14));
@@ -433,7 +437,8 @@ public static class Scenes
         Go("explode").Add<ParticleSystem>();
         GameObject ui = UiRoot();
         Panel("Panel_InApp", ui).Add<PanelInAppScript>();
-        Go("Panel_game", ui).Add<BellPanelGameScript>();
+        GameObject game = Go("Panel_game", ui);
+        game.Add<BellPanelGameScript>(b => b.tutorial_snow = Go("tutorial_snow", game));
         GameObject score = Go("Panel_score", ui);
         score.Add<TweenPosition>(t => t.enabled = false);
         score.Add<PanelScoreScript>();
@@ -494,6 +499,7 @@ public static class Scenes
         shop.Add<PanelShopItemScript>(p =>
         {
             p.fadingScript = shop.GetComponent<FadingScript>();
+            p.panelInappGold = Find("Panel_InApp_gold").GetComponent<PanelInAppScript>();
             p.priceItems = Enumerable.Range(0, 24).Select(i => new[] { 9, 13, 16, 23 }.Contains(i) ? 20 : 100 * (1 + i % 3)).ToArray();
         });
     }
@@ -505,16 +511,19 @@ public static class Scenes
         MainCamera(new Vector3(0f, 1f, -5f), Vector3.zero);
         GameObject ui = UiRoot();
         Panel("Panel_InApp", ui).Add<PanelInAppScript>();
+        Panel("Panel_InApp_gold", ui).Add<PanelInAppScript>();
         Panel("Panel_golds", ui).Add<PanelGoldsScript>();
         GameObject shop = Go("Panel_shop", ui);
         shop.Add<FadingScript>();
         return shop;
     }
 
+    /// <summary>The interface of the scenes other than home: the panel manager and the balances.</summary>
     static GameObject UiRoot()
     {
         GameObject ui = Go("UI Root");
         ui.Add<PanelManagerScript>(p => p.allTween = new TweenScale[0]);
+        foreach (string balance in new[] { "label_gold", "label_emerald", "label_star" }) Label(balance, ui);
         return ui;
     }
 }

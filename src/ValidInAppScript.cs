@@ -39,6 +39,8 @@ public class ValidInAppScript : MonoBehaviour
 			settings.emerald += 1400;
 		} else if (value == "2000_emerald" || value == "com.fenrevio.dailykitten.2000") {
 			settings.emerald += 2000;
+		} else if (value == "promo_200") {
+			settings.emerald += 200;
 		}
 	}
 

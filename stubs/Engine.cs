@@ -551,13 +551,18 @@ namespace UnityEngine
                 if (!b.destroyed && b.started) Send(b, "LateUpdate", null);
             foreach (KeyValuePair<float, Object> d in delayed.ToList())
                 if (Time.time >= d.Key) { delayed.Remove(d); toDestroy.Add(d.Value); }
+            DestroyPending();
+            if (pendingLoad != null) LoadNow();
+        }
+
+        static void DestroyPending()
+        {
             while (toDestroy.Count > 0)
             {
                 Object o = toDestroy[0];
                 toDestroy.RemoveAt(0);
                 DestroyNow(o);
             }
-            if (pendingLoad != null) LoadNow();
         }
 
         static void LoadNow()
@@ -572,6 +577,8 @@ namespace UnityEngine
             BeginBuild();
             bool built = SceneBuilder != null && SceneBuilder(scene);
             EndBuild();
+            // What destroyed itself in Awake (a second copy of a kept manager) is gone before Start.
+            DestroyPending();
             int index = SceneNames.IndexOf(scene);
             if (built && !first)
                 foreach (GameObject g in objects.Where(g => !g.prefab && g.activeInHierarchy).ToList())

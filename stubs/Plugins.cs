@@ -118,7 +118,8 @@ namespace Prime31
 
         public static void cancelNotification(int id)
         {
-            if (Scheduled.Remove(id)) Engine.Print("NOTIFICATION " + id + " cancelled");
+            Scheduled.Remove(id);
+            Engine.Print("NOTIFICATION " + id + " cancelled");
         }
 
         public static void shareWithNativeShareIntent(string text, string subject, string chooserText)

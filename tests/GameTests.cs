@@ -33,7 +33,11 @@ public class GameTests
 
             play.Settings.nbr_food = 0;
             play.Do("click Panel_bot ask_pet_eat");
-            Assert.Equal(LanguageScript.get_string(27), Play.Text("PanelBotScript.labelEmpty"));
+            play.Do("wait 0.5");
+            Assert.Equal(LanguageScript.get_string(27), Play.Text("label_empty"));
+            Assert.True(Play.Open("Panel_empty"));
+            play.Do("click Panel_potion Toggle_panel", "wait 0.5");
+            Assert.False(Play.Open("Panel_empty"));
         }
     }
 

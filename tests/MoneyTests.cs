@@ -40,8 +40,9 @@ public class MoneyTests
             Assert.Contains("PURCHASE promo_200", play.Output.ToString());
 
             UnityPurchasing.MarkPaid("100_emerald");
-            play.Do("click Panel_InApp buy_100");
-            Assert.Equal(emerald + 120, play.Settings.emerald);
+            UnityPurchasing.MarkPaid("promo_200");
+            play.Do("click Panel_InApp buy_100", "click Panel_InApp buy_promo");
+            Assert.Equal(emerald + 320, play.Settings.emerald);
         }
         UnityPurchasing.Prices.Clear();
     }
@@ -54,9 +55,10 @@ public class MoneyTests
         using (Play play = new Play())
         {
             InterstitialAd.Fill = true;
-            play.Adopt().Do("load level", "wait 1");
-            Assert.Equal(0, Ads(play));
+            play.Adopt();
             InterstitialAd.Fill = false;
+            play.Do("load level", "wait 1");
+            Assert.Equal(0, Ads(play));
             play.Do("wait 25", "load level", "wait 1");
             Assert.Contains("AD interstitial interstitial-home", play.Output.ToString());
 

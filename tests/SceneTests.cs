@@ -84,6 +84,7 @@ public class SceneTests
             PlayerPrefs.SetInt("startSleep0", Play.SecondsSince2000());
             play.Restart().Do("tap kitten", "wait 0.5", "click Panel_sleep dream", "wait 2");
             Assert.Equal("jump_snow", Application.loadedLevelName);
+            Assert.True(GameObject.Find("tutorial_snow"));
 
             play.Do("tap kitten");
             Bounce(play, 500);
@@ -97,9 +98,12 @@ public class SceneTests
 
             play.Do("click kitten reset_game", "wait 0.5", "tap kitten", "key LeftArrow 0.8");
             Assert.Equal(8, play.Settings.emerald);
+            Assert.Equal("8", Play.Text("label_emerald"));
+            Assert.Null(GameObject.Find("tutorial_snow"));
             Assert.True(GameObject.Find("kitten").transform.position.x > 0);
             play.Do("wait 8");
             Assert.Equal(0, UnityEngine.Object.FindObjectOfType<BellPanelGameScript>().get_score());
+            Assert.Equal("0", UnityEngine.Object.FindObjectOfType<BellPanelGameScript>().score.text);
             Assert.Equal(new Vector3(0f, -2f, -3f), GameObject.Find("kitten").transform.position);
 
             play.Settings.emerald = 1;
@@ -133,6 +137,7 @@ public class SceneTests
                 if (line[0] == PanelGameCasinoScript.items.gold_low && paid) Assert.Equal(gold + 500, play.Settings.gold);
                 Assert.Equal(spin == 12 ? 1 : 0, PlayerPrefs.GetInt("valided_task_1"));
             }
+            Assert.Equal(play.Settings.star + "", Play.Text("label_star"));
             play.Settings.star = 0;
             play.Do("click Panel_casino Start_game", "wait 0.5");
             Assert.True(machine.panel_buy.transform.localScale.x > 0);
@@ -195,7 +200,9 @@ public class SceneTests
             Assert.Equal(1, PlayerPrefs.GetInt("valided_task_1"));
             play.Do("click Panel_shop select_item 17 false", "click Panel_shop buy_item", "wait 0.5");
             Assert.Equal(50, play.Settings.gold);
-            Assert.True(Play.Open("Panel_InApp"));
+            Assert.Equal("50", Play.Text("label_gold"));
+            Assert.True(Play.Open("Panel_InApp_gold"));
+            Assert.False(Play.Open("Panel_InApp"));
 
             play.Do("click Panel_shop active_wool", "click Panel_shop select_item 13 true", "click Panel_shop buy_item");
             Assert.Equal(10, play.Settings.emerald);

@@ -116,9 +116,15 @@ public class SettingsTests
                 Assert.Equal(new long[] { 21600, 86400, 259200, 604800, 1814400 }, first.Select(id => EtceteraAndroid.Scheduled[id].secondsFromNow));
                 Assert.All(first, id => Assert.Equal("Miaouuu", EtceteraAndroid.Scheduled[id].title));
 
+                play.Do("load level", "wait 1");
+                Assert.Equal(first, Reminders());
+
+                // A second start of the program: the device's own list is new, and the game cancels the ids it saved.
+                play.Host.Quit();
+                EtceteraAndroid.Scheduled.Clear();
                 play.Restart();
                 int[] second = Reminders();
-                Assert.DoesNotContain(first, id => EtceteraAndroid.Scheduled.ContainsKey(id));
+                Assert.All(first, id => Assert.Contains("NOTIFICATION " + id + " cancelled", play.Output.ToString()));
                 Assert.All(second, id => Assert.True(EtceteraAndroid.Scheduled.ContainsKey(id)));
 
                 play.Host.Quit();
