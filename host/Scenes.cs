@@ -257,7 +257,6 @@ public static class Scenes
         GameObject video = Panel("Panel_video", uiRoot);
         video.Add<VungleScript>();
         GameObject empty = Panel("Panel_empty", uiRoot);
-        Label("label_empty", empty);
         Go("video_screen", null, new Vector3(-3f, 1f, 9f)).Box(new Vector3(2f, 1.5f, 0.2f), 31);
         GameObject gold = Go("Panel_gold", uiRoot);
         gold.Add<PanelGoldScript>();
@@ -299,7 +298,7 @@ public static class Scenes
             p.tweenScalePanelInAppGold = golds.GetComponent<TweenScale>();
             p.tweenPanelClose = quit.GetComponent<TweenScale>();
             p.tweenScaleEmpty = empty.GetComponent<TweenScale>();
-            p.labelEmpty = Find("label_empty").GetComponent<UILabel>();
+            p.labelEmpty = Label("label_empty", empty).GetComponent<UILabel>();
         });
 
         GameObject kibble = Prefab(Go("kibble", null, new Vector3(12.6f, 2.9f, -14.5f)).Box(new Vector3(0.2f, 0.2f, 0.2f), 14));

@@ -105,8 +105,8 @@ public class PanelPotionScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// Keeps the effect within 3600 seconds of the purchase and ends it after; checked only at Start, so it can last longer within one
-    /// session.
+    /// Keeps the effect within 3600 seconds of the purchase and ends it after; checked only at
+    /// Start, so it can last longer within one session.
     /// </summary>
     private void Check_time_no_sleep()
     {

@@ -329,8 +329,7 @@ namespace UnityEngine
         public void SetBool(string name, bool value)
         {
             bools.Remove(name);
-            if (value) bools.Add(name);
-            if (value) { state = name; playedAt = -1f; }
+            if (value) { bools.Add(name); state = name; playedAt = -1f; }
             else if (Current == name) { state = "idle"; playedAt = -1f; }
         }
         public void Play(string name, int layer = 0, float normalizedTime = 0f) { state = name; playedAt = Time.time; }

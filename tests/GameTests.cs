@@ -32,8 +32,7 @@ public class GameTests
             Assert.True(GameObject.Find("Panel_bot"));
 
             play.Settings.nbr_food = 0;
-            play.Do("click Panel_bot ask_pet_eat");
-            play.Do("wait 0.5");
+            play.Do("click Panel_bot ask_pet_eat", "wait 0.5");
             Assert.Equal(LanguageScript.get_string(27), Play.Text("label_empty"));
             Assert.True(Play.Open("Panel_empty"));
             play.Do("click Panel_potion Toggle_panel", "wait 0.5");
@@ -130,14 +129,14 @@ public class GameTests
         {
             GameObject target = Engine.All.FirstOrDefault(g => g.name == "quille(Clone)" && g.activeInHierarchy && g.GetComponent<Rigidbody>().velocity.sqrMagnitude < 0.01f);
             string gold = Play.Text("LaserGameScript.label_gold");
-            Vector3 beyond = target ? target.transform.position - kitten.position : Vector3.zero;
-            beyond.y = 0;
             if (target == null) Away(play);
-            else if (beyond.magnitude < 1.2f) play.Do("wait 0.07");
             else
             {
-                beyond = target.transform.position + beyond.normalized * 1.5f;
-                Lure(play, beyond.x, beyond.z);
+                Vector3 toTarget = target.transform.position - kitten.position;
+                toTarget.y = 0;
+                Vector3 beyond = target.transform.position + toTarget.normalized * 1.5f;
+                if (toTarget.magnitude < 1.2f) play.Do("wait 0.07");
+                else Lure(play, beyond.x, beyond.z);
             }
             if (Play.Text("LaserGameScript.label_gold") != gold) knocked++;
         }

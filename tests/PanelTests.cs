@@ -112,7 +112,6 @@ public class PanelTests
         }
     }
 
-
     [Fact]
     public void One_panel_is_open_at_a_time_and_escape_asks_before_the_game_quits()
     {
@@ -137,7 +136,6 @@ public class PanelTests
             Assert.True(Application.quit);
         }
     }
-
 
     [Fact]
     public void The_counters_and_the_items_at_home_follow_the_saved_state_and_each_change_across_scene_loads()
