@@ -48,10 +48,12 @@ public class BellGenerateBellScript : MonoBehaviour
             else
                 all_bell[i].transform.localPosition = new Vector3(width, pos + (i * offset), 0);
         }
+        for (int i = all_bell.Length - difficulty; i < all_bell.Length; i++)
+            all_bell[i].gameObject.SetActive(false);
     }
     /// <summary>
-    /// Reactivates all eight bells even when difficulty shows fewer; the next reset_pos skips the
-    /// extra ones only for placement.
+    /// Reactivates all eight bells even when difficulty shows fewer; the next reset_pos hides the
+    /// extra ones again.
     /// </summary>
     public void show_all()
     {

@@ -957,6 +957,8 @@ public class KittenControllerScript : MonoBehaviour
             {
                 StartCoroutine("cat_not_ready_wool", .1f);
             }
+            // ask_for_stand and ask_for_sit would call the kitten to its owner before it is ready.
+            StopCoroutine("call_cat_time");
         }
     }
 
@@ -1013,6 +1015,8 @@ public class KittenControllerScript : MonoBehaviour
             {
                 StartCoroutine("cat_not_ready_laser", .1f);
             }
+            // ask_for_stand and ask_for_sit would call the kitten to its owner before it is ready.
+            StopCoroutine("call_cat_time");
         }
     }
 
@@ -1276,7 +1280,7 @@ public class KittenControllerScript : MonoBehaviour
 
     public void wake_up()
     {
-        if (_cameraFollow.follow == head_kitten)
+        if (_cameraFollow.target == head_kitten)
         {
             panel_bot.reset();
         }
@@ -1360,7 +1364,7 @@ public class KittenControllerScript : MonoBehaviour
         curr_state = state.idle_stand;
         cancel_all_pos();
         kitten_animator.CrossFade("run", 0.3f);
-        StartCoroutine(call_cat_time(0.3f));
+        StartCoroutine("call_cat_time", 0.3f);
     }
 
     void ask_for_sit()
@@ -1370,7 +1374,7 @@ public class KittenControllerScript : MonoBehaviour
         curr_state = state.idle_sit;
         cancel_all_pos();
         kitten_animator.CrossFade("run", 0.3f);
-        StartCoroutine(call_cat_time(0.3f));
+        StartCoroutine("call_cat_time", 0.3f);
     }
 
     /// <summary>
@@ -1642,7 +1646,7 @@ public class KittenControllerScript : MonoBehaviour
             // uses when reloading.
             if (other_kitten)
             {
-                if (other_kitten.curr_state == state.sleep)
+                if (other_kitten.curr_state == state.sleep || other_kitten.curr_state == state.go_sleep)
                 {
                     to_pos = new Vector3(2.81f, transform.position.y, 8f);
                 } else

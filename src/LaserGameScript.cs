@@ -166,7 +166,8 @@ public class LaserGameScript : MonoBehaviour
     {
         if (isPlaying)
         {
-            if (can_add_quille)
+            // No wave comes while the extra-time offer is shown.
+            if (can_add_quille && !panel_timer.activeInHierarchy)
             {
                 add_quille();
             }

@@ -91,14 +91,14 @@ public class TutorialScript : MonoBehaviour
     public void button_ok()
     {
         bool encours = false;
-        // A scale above zero is treated as the bubble being in progress. In that case only the
-        // other panels are closed.
+        // A scale above zero means the bubble is shown, and only then is it hidden. The other
+        // panels are closed either way.
         if(tweenScaleBubble.transform.localScale.x >0)
         {
             encours = true;
         }
         panelManager.CloseAll();
-        if (!encours)
+        if (encours)
         {
             tweenPositionBubble.Toggle();
             tweenScaleBubble.Toggle();

@@ -142,13 +142,29 @@ public class GameTests
         }
     }
 
+    /// <summary>Leaves the kitten alone until it stands, a pose it must get up from for a game.</summary>
+    static void Standing(Play play)
+    {
+        for (int i = 0; i < 120 && GameSettingsScript.first_kitten.curr_state != Pose.idle_stand; i++) play.Do("wait 0.5");
+        Assert.Equal(Pose.idle_stand, GameSettingsScript.first_kitten.curr_state);
+    }
+
+    /// <summary>Waits a second, checking that the kitten that got up for a game is not called to its owner on the way.</summary>
+    static void NotCalledAway(Play play)
+    {
+        for (int i = 0; i < 10; i++) Assert.NotEqual(Pose.master_call, play.Do("wait 0.1") != null ? GameSettingsScript.first_kitten.curr_state : Pose.master_call);
+    }
+
     [Fact]
     public void The_kitten_knocks_the_laser_targets_for_gold_and_the_back_button_ends_the_round()
     {
         using (Play play = new Play())
         {
             PlayerPrefs.SetInt("nbr_laser", 3);
-            play.Adopt().Do("click Panel_bot launch_laser_game", "wait 1", "tap 2,-1,2", "wait 0.3");
+            Standing(play.Adopt());
+            play.Do("click Panel_bot launch_laser_game");
+            NotCalledAway(play);
+            play.Do("tap 2,-1,2", "wait 0.3");
             Assert.Equal(2, play.Settings.nbr_laser);
             Assert.Equal(KittenControllerScript.state.play_laser, GameSettingsScript.first_kitten.curr_state);
             Chase(play, 3);
@@ -198,6 +214,7 @@ public class GameTests
             Chase(play, 3);
             play.Do("wait 0.6");
             Assert.True(GameObject.Find("LaserGameScript.panel_timer"));
+            Assert.DoesNotContain(Engine.All, g => g.name == "quille(Clone)" && g.activeInHierarchy);
             play.Do("click Laser_game Buy_croquette");
             Assert.Equal(8, play.Settings.emerald);
             Assert.Null(GameObject.Find("LaserGameScript.panel_timer"));
@@ -236,7 +253,10 @@ public class GameTests
             PlayerPrefs.SetInt("nbr_wool", 3);
             play.Adopt().Do("click Panel_bot launch_wool_game", "wait 1");
             Assert.Equal(2, play.Settings.nbr_wool);
-            Throw(play);
+            Standing(play);
+            play.Do("drag " + Wool.Ready() + " tin_0");
+            NotCalledAway(play);
+            play.Do("wait 1");
             Throw(play);
             Assert.Equal("2/60", Play.Text("WoolGameScript.level_wool"));
             Assert.Equal("1", Play.Text("WoolGameScript.label_nbr_gold"));

@@ -106,6 +106,13 @@ public class SceneTests
             Assert.Equal("0", UnityEngine.Object.FindObjectOfType<BellPanelGameScript>().score.text);
             Assert.Equal(new Vector3(0f, -2f, -3f), GameObject.Find("kitten").transform.position);
 
+            // A row that has risen three times shows a bell fewer, whichever of its bells the kitten left.
+            play.Do("tap kitten");
+            Bounce(play, 5000);
+            BellGenerateBellScript[] rows = Engine.All.Select(g => g.GetComponent<BellGenerateBellScript>()).Where(r => r).ToArray();
+            Assert.Contains(rows, r => r.difficulty > 0);
+            Assert.All(rows, r => Assert.True(r.all_bell.Count(b => b.gameObject.activeSelf) <= 8 - r.difficulty));
+
             play.Settings.emerald = 1;
             play.Do("click kitten reset_game", "wait 0.5");
             Assert.True(Play.Open("Panel_InApp"));

@@ -39,4 +39,26 @@ public class SleepTests
             Assert.Equal(Color.white, GameObject.Find("button_mirror").GetComponent<ButtonActivateScript>().black_button.color);
         }
     }
+
+    [Fact]
+    public void The_other_kitten_waking_leaves_the_sleep_button_of_the_sleeping_kitten_the_camera_follows()
+    {
+        using (Play play = new Play())
+        {
+            PlayerPrefs.SetInt("sleep0", 1);
+            PlayerPrefs.SetInt("startSleep0", Play.SecondsSince2000());
+            PlayerPrefs.SetInt("sleep1", 1);
+            PlayerPrefs.SetInt("startSleep1", Play.SecondsSince2000() - 5397);
+            play.TwoKittens().Start().Do("wait 1", "tap kitten#1", "wait 0.5");
+            Assert.True(GameObject.Find("PanelBotScript.button_action1"));
+            for (int i = 0; i < 60 && GameSettingsScript.second_kitten.curr_state == Pose.sleep; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                play.Do("wait 0.1");
+            }
+            play.Do("wait 0.5");
+            Assert.Equal(Pose.wake_up, GameSettingsScript.second_kitten.curr_state);
+            Assert.True(GameObject.Find("PanelBotScript.button_action1"));
+        }
+    }
 }

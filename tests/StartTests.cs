@@ -19,6 +19,8 @@ public class StartTests
             Assert.Null(GameObject.Find("kitten_tuto_002"));
             Assert.True(GameObject.Find("TutorialScript.myBubble"));
             Assert.Equal(LanguageScript.get_string(1), Play.Text("TutorialScript.label_bubble"));
+            play.Do("click _Tutorial button_ok", "wait 0.6");
+            Assert.Null(GameObject.Find("TutorialScript.myBubble"));
 
             play.Restart();
             Assert.True(GameSettingsScript.first_kitten);
