@@ -84,10 +84,12 @@ public class CameraFollowScript : MonoBehaviour
     {
         zoomSpeed = 2.5f;
         zoomin = true;
+        zoomout = false;
     }
     public void zoom_out()
     {
         zoomSpeed = 0.5f;
+        zoomin = false;
 
         zoomout = true;
     }

@@ -151,7 +151,7 @@ public class TaskScript : MonoBehaviour {
             // Only flagged tasks can be picked once the fixed order runs out; an unflagged task
             // never comes back after that.
             can_repeat[1] = true;
-            can_repeat[1] = true;
+            can_repeat[2] = true;
             can_repeat[4] = true;
             can_repeat[5] = true;
             can_repeat[7] = true;

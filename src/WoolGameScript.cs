@@ -138,7 +138,7 @@ public class WoolGameScript : MonoBehaviour {
 						all_stars [2].gameObject.SetActive (true);
 				}
 				label_nbr_gold.text = 0 + ""; 
-				label_nbr_wool.text = wool_left + ""; 
+				label_nbr_wool.text = wool_left + max_wool;
 				level_wool.text = "1/60";
 				tweenAlphaLevel.PlayForward ();
 		}
