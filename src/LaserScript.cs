@@ -2,8 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The red dot of the laser game. Enabling it sends the kitten after it; it follows the touch on
-/// the floor (layer 8) and gives each point to the kitten, calling it back to the dot as the ball
-/// does, until disable_script ends it.
+/// the floor (layer 8) and gives each point to the kitten until disable_script ends it.
 /// </summary>
 public class LaserScript : MonoBehaviour
 {
@@ -34,7 +33,6 @@ public class LaserScript : MonoBehaviour
         {
             transform.position = hit.point;
             kitten.update_pos_laser(hit.point);
-            kitten.go_play_laser();
         }
     }
 
