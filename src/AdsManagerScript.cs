@@ -3,7 +3,6 @@ using UnityEngine;
 
 using GoogleMobileAds.Api;
 
-using System.Runtime.CompilerServices;
 using UnityEngine.Advertisements;
 
 public class AdsManagerScript : MonoBehaviour {

@@ -214,7 +214,7 @@ public class BallScript : MonoBehaviour
                 // that play area; the force is 800 along the unit direction.
                 reference = new Vector3(Random.Range(1.5f, 3.5f), 0.5f, Random.Range(-1.03f, 0.5f));
 
-                Vector3 euler = reference - transform.position; ;
+                Vector3 euler = reference - transform.position;
                 float distance = euler.magnitude;
 
                 GetComponent<Rigidbody>().velocity = Vector3.zero;

@@ -70,15 +70,13 @@ public class BellGameScript : MonoBehaviour
             // wrap straight back.
             if (my_transform.position.x < -7.2f)
             {
-                Vector3 new_vec = new Vector3();
-                new_vec = my_transform.position;
+                Vector3 new_vec = my_transform.position;
                 new_vec.x = 7.1f;
                 my_transform.position = new_vec;
             }
             else if (my_transform.position.x > 7.2f)
             {
-                Vector3 new_vec = new Vector3();
-                new_vec = my_transform.position;
+                Vector3 new_vec = my_transform.position;
                 new_vec.x = -7.1f;
                 my_transform.position = new_vec;
             }

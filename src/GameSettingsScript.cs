@@ -90,7 +90,7 @@ public class GameSettingsScript : MonoBehaviour
         }
         else
             Destroy(gameObject);
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		// activos los items en el store
         wool_active = PlayerPrefs.GetInt("wool_active", 0);
         // Defaults 0, 3, 6 and 9 are the first reference in each category. FoodGameScript reads
@@ -110,9 +110,9 @@ public class GameSettingsScript : MonoBehaviour
         my_kittens[0] = PlayerPrefs.GetInt("my_kittens_0", 0);
         my_kittens[1] = PlayerPrefs.GetInt("my_kittens_1", 0);
         nbr_cat = PlayerPrefs.GetInt("nbr_cat", 0);
-        _gold = (ObscuredInt)ObscuredPrefs.GetInt("gold", 50);
-        _emerald = (ObscuredInt)ObscuredPrefs.GetInt("emerald", 10);
-        _star = (ObscuredInt)ObscuredPrefs.GetInt("star", 0);
+        _gold = ObscuredPrefs.GetInt("gold", 50);
+        _emerald = ObscuredPrefs.GetInt("emerald", 10);
+        _star = ObscuredPrefs.GetInt("star", 0);
 
         if (GameObject.Find("label_gold"))
         {

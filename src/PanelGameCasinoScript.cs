@@ -147,11 +147,11 @@ public class PanelGameCasinoScript : MonoBehaviour {
 				// Snaps a stopped strip to the nearest 66-unit cell so the symbol sits exactly on
 				// the line.
 				if(pos_reference(allItems[0].localPosition.y) != -1){
-					allItems[0].localPosition = new Vector3(0,(float) pos_reference(allItems[0].localPosition.y),0);
+					allItems[0].localPosition = new Vector3(0,pos_reference(allItems[0].localPosition.y),0);
 				}
 	
 				if(pos_reference(allItems[1].localPosition.y) != -1){
-					allItems[1].localPosition = new Vector3(0,(float) pos_reference(allItems[1].localPosition.y),0);
+					allItems[1].localPosition = new Vector3(0,pos_reference(allItems[1].localPosition.y),0);
 					
 				}
 	
@@ -177,12 +177,12 @@ public class PanelGameCasinoScript : MonoBehaviour {
 			if(speed_2 == 0){
 				
 				if(pos_reference(allItems[2].localPosition.y) != -1){
-					allItems[2].localPosition = new Vector3(0,(float) pos_reference(allItems[2].localPosition.y),0);
+					allItems[2].localPosition = new Vector3(0,pos_reference(allItems[2].localPosition.y),0);
 					
 				}
 				
 				if(pos_reference(allItems[3].localPosition.y) != -1){
-					allItems[3].localPosition = new Vector3(0,(float) pos_reference(allItems[3].localPosition.y),0);
+					allItems[3].localPosition = new Vector3(0,pos_reference(allItems[3].localPosition.y),0);
 					
 				}	
 				launch_2 = false;
@@ -207,12 +207,12 @@ public class PanelGameCasinoScript : MonoBehaviour {
 			if(speed_3 == 0){
 				
 				if(pos_reference(allItems[4].localPosition.y) != -1){
-					allItems[4].localPosition = new Vector3(0,(float) pos_reference(allItems[4].localPosition.y),0);
+					allItems[4].localPosition = new Vector3(0,pos_reference(allItems[4].localPosition.y),0);
 					
 				}
 				
 				if(pos_reference(allItems[5].localPosition.y) != -1){
-					allItems[5].localPosition = new Vector3(0,(float) pos_reference(allItems[5].localPosition.y),0);
+					allItems[5].localPosition = new Vector3(0,pos_reference(allItems[5].localPosition.y),0);
 					
 				}
 
@@ -232,7 +232,7 @@ public class PanelGameCasinoScript : MonoBehaviour {
 
 		}
 
-		if(Input.GetKey((KeyCode.Escape))){
+		if(Input.GetKey(KeyCode.Escape)){
 			go_back_home();
 		}
 	

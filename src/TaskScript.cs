@@ -258,9 +258,8 @@ public class TaskScript : MonoBehaviour {
     //Return string from enum task
     private string list_task_to_string(list_task c_task)
     {
-        int c = (int)c_task;
         // Task text ids start at 90, so enum value 5 (laser_3_star) reads string 95.
-        return LanguageScript.get_string((int)(c + 90));
+        return LanguageScript.get_string((int)c_task + 90);
     }
 
     //Manage task valid - Show arrow
@@ -410,7 +409,7 @@ public class TaskScript : MonoBehaviour {
         while (temp == t)
         {
             // The integer overload of Random.Range excludes the maximum, giving 0..34.
-            temp = (int)Random.Range(0, 35);
+            temp = Random.Range(0, 35);
             if(!can_repeat[temp] || temp == task_1 || temp == task_2 || temp == task_3)
             {
                 temp = t;
