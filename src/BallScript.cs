@@ -89,9 +89,9 @@ public class BallScript : MonoBehaviour
     /// Only a ball set up through here calls back into the kitten on collision; define_kitten alone
     /// does not.
     /// </summary>
-    public void Kitten_whool(KittenControllerScript kittens)
+    public void Kitten_whool(KittenControllerScript kitten)
     {
-        define_kitten(kittens);
+        define_kitten(kitten);
         ball_for_kitten = true;
     }
     /// <summary>
@@ -214,11 +214,11 @@ public class BallScript : MonoBehaviour
                 // that play area; the force is 800 along the unit direction.
                 reference = new Vector3(Random.Range(1.5f, 3.5f), 0.5f, Random.Range(-1.03f, 0.5f));
 
-                Vector3 euler = reference - transform.position;
-                float distance = euler.magnitude;
+                Vector3 direction = reference - transform.position;
+                float distance = direction.magnitude;
 
                 GetComponent<Rigidbody>().velocity = Vector3.zero;
-                GetComponent<Rigidbody>().AddForce((euler / distance) * 800);
+                GetComponent<Rigidbody>().AddForce((direction / distance) * 800);
             }
         }
     }

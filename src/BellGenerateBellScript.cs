@@ -42,11 +42,11 @@ public class BellGenerateBellScript : MonoBehaviour
         for (int i = 0; i < all_bell.Length - difficulty; i++)
         {
             all_bell[i].gameObject.SetActive(true);
-            float width = Random.Range(-5f, 5f);
+            float x = Random.Range(-5f, 5f);
             if (i == 0 && first_one == true)
                 all_bell[i].transform.localPosition = new Vector3(0, pos + (i * offset), 0);
             else
-                all_bell[i].transform.localPosition = new Vector3(width, pos + (i * offset), 0);
+                all_bell[i].transform.localPosition = new Vector3(x, pos + (i * offset), 0);
         }
         for (int i = all_bell.Length - difficulty; i < all_bell.Length; i++)
             all_bell[i].gameObject.SetActive(false);
@@ -60,9 +60,9 @@ public class BellGenerateBellScript : MonoBehaviour
         Debug.Log("###");
         can_move = true;
         StopCoroutine("new_pos");
-        foreach (BellScript btn in all_bell)
+        foreach (BellScript bell in all_bell)
         {
-            btn.gameObject.SetActive(true);
+            bell.gameObject.SetActive(true);
         }
     }
     void OnTriggerExit(Collider other)

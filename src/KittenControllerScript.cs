@@ -1020,9 +1020,9 @@ public class KittenControllerScript : MonoBehaviour
         }
     }
 
-    public void update_pos_laser(Vector3 tmpV)
+    public void update_pos_laser(Vector3 laser_pos)
     {
-        to_pos = tmpV;
+        to_pos = laser_pos;
     }
 
     IEnumerator cat_not_ready_laser(float time)

@@ -191,12 +191,12 @@ public class PanelFortunScript : MonoBehaviour {
 
 
 		
-		bool a = false;
+		bool opened = false;
 		// A positive x scale means the panel is open, so this flips the no-stars panel between
 		// open and closed.
 		if(noStarsTween.transform.localScale.x > 0){
 			
-			a = true;
+			opened = true;
 			
 		}
 		
@@ -207,7 +207,7 @@ public class PanelFortunScript : MonoBehaviour {
 		}
 		
 		
-		if(a){
+		if(opened){
 			noStarsTween.PlayReverse();
 		}else{
 			

@@ -36,12 +36,12 @@ public class PanelGoldsScript : MonoBehaviour {
 
 	public void Toggle_panel(){
 		
-		bool a = false;
+		bool opened = false;
 		// A positive x scale means the panel is open; CloseAll runs first, then this panel flips
 		// to the opposite state.
 		if(tweenScale.transform.localScale.x > 0){
 			
-			a = true;
+			opened = true;
 			
 		}
 		
@@ -54,7 +54,7 @@ public class PanelGoldsScript : MonoBehaviour {
 
 		
 		
-		if(a){
+		if(opened){
 			tweenScale.PlayReverse();
 		}else{
 			

@@ -134,9 +134,9 @@ public class PanelMapDayScript : MonoBehaviour {
             tweenJump.enabled = false;
 
             // Set to last position 
-            int instantiateNewDay = PlayerPrefs.GetInt("nbr_day",1);
+            int day = PlayerPrefs.GetInt("nbr_day",1);
             
-            Vector3 tmp_from = all_day[instantiateNewDay - 1].transform.localPosition;
+            Vector3 tmp_from = all_day[day - 1].transform.localPosition;
             tmp_from = new Vector3(tmp_from.x, tmp_from.y + 45, tmp_from.z);
 
             t_head.localPosition = tmp_from;

@@ -765,27 +765,27 @@ public class PanelShopNewScript : MonoBehaviour {
 
 	void Hide_all(GameObject[] table)
 	{
-		foreach (GameObject _ in table)
+		foreach (GameObject item in table)
 		{
-			_.SetActive(false);
+			item.SetActive(false);
 		}
 	}
 
 	public void Toggle_unlock()
 	{
-		bool position_off = false;
+		bool opened = false;
 		// A scale above 0 on x means the unlock panel is open, so this call closes it; otherwise
 		// it opens it. Other panels are closed either way.
 		if (tweenScaleUnlock.transform.localScale.x > 0)
 		{
-			position_off = true;
+			opened = true;
 		}
 
 		if (panelManager)
 		{
 			panelManager.CloseAll();
 		}
-		if (position_off)
+		if (opened)
 		{
 			tweenScaleUnlock.PlayReverse();
 		}

@@ -80,8 +80,8 @@ public class WoolGameScript : MonoBehaviour {
 				
 		}
 
-		public void Start_game (KittenControllerScript kittens) {
-				kitten_script = kittens;
+		public void Start_game (KittenControllerScript kitten) {
+				kitten_script = kitten;
 				isPlaying = true;
 				end = false;
 				pos_wool = 0;
