@@ -32,7 +32,7 @@ public class PanelDayScript : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		label_top.text = LanguageScript.get_string(0) + " " + nbr_day;
+		label_top.text = LanguageScript.get_string((int)Lang.Day) + " " + nbr_day;
 	}
 	
 	void OnEnable()
@@ -65,8 +65,8 @@ public class PanelDayScript : MonoBehaviour
 		
 		PlayerPrefs.SetInt("nbr_day", nbr_day);
 		
-		label_top.text = LanguageScript.get_string(0) + " " + nbr_day;
-		label_new.text = LanguageScript.get_string(0) + " " + nbr_day;
+		label_top.text = LanguageScript.get_string((int)Lang.Day) + " " + nbr_day;
+		label_new.text = LanguageScript.get_string((int)Lang.Day) + " " + nbr_day;
 		
 		NGUITools.SetActive(all, true);
 		

@@ -115,39 +115,39 @@ public class PanelShopItemScript : MonoBehaviour {
 		bool locked = true;
 		if((reference == 1) && (day<3))
 		{
-			label_day.text = LanguageScript.get_string(0)+" "+3;
+			label_day.text = LanguageScript.get_string((int)Lang.Day)+" "+3;
 		}
 		else if((reference == 2) && (day<6))
 		{
-			label_day.text = LanguageScript.get_string(0)+" "+6;
+			label_day.text = LanguageScript.get_string((int)Lang.Day)+" "+6;
 		}
 		else if((reference == 3) && (day<2))
 		{
-			label_day.text = LanguageScript.get_string(0)+" "+2;
+			label_day.text = LanguageScript.get_string((int)Lang.Day)+" "+2;
 		}
 		else if((reference == 4) && (day<4))
 		{
-			label_day.text = LanguageScript.get_string(0)+" "+4;
+			label_day.text = LanguageScript.get_string((int)Lang.Day)+" "+4;
 		}
 		else if((reference == 14) && (day<8))
 		{
-			label_day.text = LanguageScript.get_string(0)+" "+8;
+			label_day.text = LanguageScript.get_string((int)Lang.Day)+" "+8;
 		}
 		else if((reference == 7) && (day<3))
 		{
-			label_day.text = LanguageScript.get_string(0)+" "+3;
+			label_day.text = LanguageScript.get_string((int)Lang.Day)+" "+3;
 		}
 		else if((reference == 8) && (day<7))
 		{
-			label_day.text = LanguageScript.get_string(0)+" "+7;
+			label_day.text = LanguageScript.get_string((int)Lang.Day)+" "+7;
 		}
 		else if((reference == 21) && (day<5))
 		{
-			label_day.text = LanguageScript.get_string(0)+" "+5;
+			label_day.text = LanguageScript.get_string((int)Lang.Day)+" "+5;
 		}
 		else if((reference == 22) && (day<9))
 		{
-			label_day.text = LanguageScript.get_string(0)+" "+9;
+			label_day.text = LanguageScript.get_string((int)Lang.Day)+" "+9;
 		}
 		else
 			locked = false;

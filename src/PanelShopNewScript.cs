@@ -400,7 +400,7 @@ public class PanelShopNewScript : MonoBehaviour {
 			button_buy.SetActive(true);
 			// Locked items show both the unlock day and the price, so Buy can be pressed and falls
 			// through to the gem unlock.
-			day_locked.text = LanguageScript.get_string(0) + " " + curr_available[pos];
+			day_locked.text = LanguageScript.get_string((int)Lang.Day) + " " + curr_available[pos];
 			price_label.text = "" + curr_prices[pos];
 		}
 	}

@@ -33,7 +33,7 @@ public class VungleScript : MonoBehaviour
 		
 		RaycastHit hit;
 		Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
-		if (!CameraInterfaceScript.raycast_touch_interface () && Physics.Raycast (ray, out hit, 200, int.MinValue)) {
+		if (!CameraInterfaceScript.raycast_touch_interface () && Physics.Raycast (ray, out hit, 200, 1 << 31)) {
 			Toggle ();
 			
 			GoogleAnalytics.Client.SendEventHit ("Vungle","Open", "etape", 1);
