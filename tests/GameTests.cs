@@ -152,7 +152,11 @@ public class GameTests
     /// <summary>Waits a second, checking that the kitten that got up for a game is not called to its owner on the way.</summary>
     static void NotCalledAway(Play play)
     {
-        for (int i = 0; i < 10; i++) Assert.NotEqual(Pose.master_call, play.Do("wait 0.1") != null ? GameSettingsScript.first_kitten.curr_state : Pose.master_call);
+        for (int i = 0; i < 10; i++)
+        {
+            play.Do("wait 0.1");
+            Assert.NotEqual(Pose.master_call, GameSettingsScript.first_kitten.curr_state);
+        }
     }
 
     [Fact]
