@@ -349,6 +349,7 @@ public class WoolGameScript : MonoBehaviour {
 								// Once the balls run out, the countdown is armed only if it isn't
 								// already showing.
 								if (!panel_timer.activeInHierarchy) {
+										StopCoroutine ("late_panel_timer");
 										StartCoroutine ("late_panel_timer");
 								}
 						}

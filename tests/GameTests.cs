@@ -294,6 +294,28 @@ public class GameTests
     }
 
     [Fact]
+    public void Balls_thrown_soon_after_a_level_cleared_by_its_last_ball_get_their_own_four_seconds()
+    {
+        using (Play play = new Play())
+        {
+            PlayerPrefs.SetInt("nbr_wool", 3);
+            play.Adopt().Do("click Panel_bot launch_wool_game", "wait 1");
+            for (int i = 0; i < 2; i++) play.Do("drag " + Wool.Ready() + " " + Spot(0f, 6f), "wait 1");
+            Throw(play);
+            Throw(play);
+            Assert.Equal("2/60", Play.Text("WoolGameScript.level_wool"));
+            // Level 1's last can fell 1.7 s after its throw; the 4 s from there end 0.5 s after this level's last throw.
+            play.Do("drag " + Wool.Ready() + " tin_0", "wait 0.5");
+            play.Do("drag " + Wool.Ready() + " tin_1", "wait 1.9");
+            play.Do("drag " + Wool.Ready() + " tin_2", "wait 1.5");
+            Assert.False(GameObject.Find("WoolGameScript.panel_timer"));
+            play.Do("wait 3");
+            Assert.Equal("3/60", Play.Text("WoolGameScript.level_wool"));
+            Assert.False(GameObject.Find("Panel_bot"));
+        }
+    }
+
+    [Fact]
     public void Out_of_balls_without_emeralds_the_wool_round_ends_and_the_kitten_brings_the_ball_back()
     {
         using (Play play = new Play())
