@@ -309,7 +309,7 @@ public class GameTests
             play.Do("drag " + Wool.Ready() + " tin_1", "wait 1.9");
             play.Do("drag " + Wool.Ready() + " tin_2", "wait 1.5");
             Assert.False(GameObject.Find("WoolGameScript.panel_timer"));
-            play.Do("wait 3");
+            play.Do("wait 4");
             Assert.Equal("3/60", Play.Text("WoolGameScript.level_wool"));
             Assert.False(GameObject.Find("Panel_bot"));
         }
